@@ -71,7 +71,7 @@ public class CameraFollow : MonoBehaviour
         _door.position = _cam.ViewportToWorldPoint(Vector2.zero);
 
         _transform = transform;
-        _offset = _transform.position - _car.RigidPos;
+        _offset = _transform.position - (Vector3)_car.RigidPos;
         _isFollow = true;
         while (_isFollow)
         {
@@ -97,7 +97,7 @@ public class CameraFollow : MonoBehaviour
 
             if (transform.position.x < _endX)
             {
-                Vector3 camPos = _car.RigidPos + _offset;
+                Vector3 camPos = (Vector3)_car.RigidPos + _offset;
 
                 if (_transform.position.x < camPos.x)
                 {

@@ -17,7 +17,7 @@ public class MainMenuLoading : MonoBehaviour
     /// </summary>
     IEnumerator Start()
     {
-        _async = SceneManager.LoadSceneAsync("Garage", LoadSceneMode.Single);
+        _async = UnityEngine.SceneManagement.SceneManager.LoadSceneAsync("Garage", LoadSceneMode.Single);
         _async.allowSceneActivation = false;
         float elapsedTime = 0;
         float waitTime = 0;

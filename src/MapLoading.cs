@@ -131,7 +131,7 @@ public class MapLoading : MonoSingleton<MapLoading>
 
         yield return new WaitForEndOfFrame();
 
-        _async = SceneManager.LoadSceneAsync(index, LoadSceneMode.Single);
+        _async = UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(index, LoadSceneMode.Single);
         // With activation held, progress stops at 0.9, which is why the loop below waits for 0.9
         // rather than 1.
         _async.allowSceneActivation = false;

@@ -1,0 +1,4 @@
+public class BoostBonus : Bonus
+{
+    public float boostEarn = 2;
+}

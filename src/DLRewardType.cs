@@ -1,0 +1,5 @@
+public enum DLRewardType
+{
+    Gold,
+    Car
+}

@@ -1,0 +1,4 @@
+public class FuelBonus : Bonus
+{
+    public float fuelEarn = 5;
+}

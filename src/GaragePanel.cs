@@ -1,0 +1,6 @@
+public enum GaragePanel
+{
+    Main,
+    Upgrade,
+    Unlock
+}

@@ -1,0 +1,4 @@
+public class MagnetBonus : Bonus
+{
+    public float duration = 5;
+}

@@ -1,0 +1,163 @@
+// Stand-in for the Unity engine (UnityEngine, UnityEngine.Audio, UnityEngine.Events): cameras,
+// canvases, renderers, art, animation, particles and audio. They keep their state (what plays,
+// which trigger, which snapshot) and draw and sound nothing; art is blank placeholders.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+
+    public class UnityEvent
+    {
+        readonly List<UnityAction> _listeners = new List<UnityAction>();
+        public void AddListener(UnityAction call) => _listeners.Add(call);
+        public void RemoveListener(UnityAction call) => _listeners.Remove(call);
+        public void RemoveAllListeners() => _listeners.Clear();
+        public void Invoke() { foreach (UnityAction a in _listeners.ToArray()) a(); }
+    }
+
+    public class UnityEvent<T0>
+    {
+        readonly List<UnityAction<T0>> _listeners = new List<UnityAction<T0>>();
+        public void AddListener(UnityAction<T0> call) => _listeners.Add(call);
+        public void RemoveAllListeners() => _listeners.Clear();
+        public void Invoke(T0 arg) { foreach (UnityAction<T0> a in _listeners.ToArray()) a(arg); }
+    }
+}
+
+namespace UnityEngine.Audio
+{
+    public sealed class AudioMixer : Object
+    {
+        /// <summary>Stand-in only: the snapshot this mixer last moved to.</summary>
+        public AudioMixerSnapshot current;
+    }
+
+    public sealed class AudioMixerSnapshot : Object
+    {
+        public AudioMixer audioMixer;
+        public void TransitionTo(float timeToReach) { if (audioMixer != null) audioMixer.current = this; }
+    }
+}
+
+namespace UnityEngine
+{
+    public class Texture : Object { public int width = 1, height = 1; }
+    public sealed class Texture2D : Texture { public Texture2D(int width, int height) { this.width = width; this.height = height; } }
+    public sealed class Sprite : Object { }
+    public sealed class Font : Object { }
+    public sealed class AudioClip : Object { public float length = 1; }
+    public sealed class Material : Object { public Texture mainTexture; }
+
+    public class Renderer : Component
+    {
+        public bool enabled = true;
+        public Material material = new Material();
+        public Material sharedMaterial { get => material; set => material = value; }
+    }
+
+    public sealed class SpriteRenderer : Renderer
+    {
+        public Sprite sprite;
+        public Color color = Color.white;
+    }
+
+    public sealed class Camera : Behaviour
+    {
+        public bool orthographic = true;
+        public float orthographicSize = 5;
+        public float aspect = 16f / 9f;
+
+        /// <summary>The first live, enabled camera tagged MainCamera.</summary>
+        public static Camera main
+        {
+            get
+            {
+                foreach (GameObject go in Engine.Objects)
+                    if (go.IsLive && go.tag == "MainCamera" && go.GetComponent<Camera>() is Camera c && c.enabled) return c;
+                return null;
+            }
+        }
+
+        public Vector3 ViewportToWorldPoint(Vector3 viewport)
+        {
+            Vector3 p = transform.position;
+            return new Vector3(p.x + (viewport.x - 0.5f) * 2 * orthographicSize * aspect, p.y + (viewport.y - 0.5f) * 2 * orthographicSize, p.z + viewport.z);
+        }
+    }
+
+    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
+
+    public sealed class Canvas : Behaviour
+    {
+        public RenderMode renderMode;
+        public Camera worldCamera;
+        public float planeDistance = 100;
+    }
+
+    public sealed class CanvasGroup : Behaviour
+    {
+        public float alpha = 1;
+        public bool interactable = true;
+        public bool blocksRaycasts = true;
+    }
+
+    public sealed class Animator : Behaviour
+    {
+        readonly Dictionary<int, object> _parameters = new Dictionary<int, object>();
+        /// <summary>Stand-in only: the triggers set, in order.</summary>
+        public readonly List<string> triggers = new List<string>();
+        static readonly Dictionary<int, string> _names = new Dictionary<int, string>();
+
+        public static int StringToHash(string name)
+        {
+            int hash = name.GetHashCode();
+            _names[hash] = name;
+            return hash;
+        }
+
+        public void SetTrigger(string name) => SetTrigger(StringToHash(name));
+        public void SetTrigger(int id) { _parameters[id] = true; triggers.Add(_names[id]); }
+        public void ResetTrigger(string name) => _parameters.Remove(StringToHash(name));
+        public void SetBool(string name, bool value) => _parameters[StringToHash(name)] = value;
+        public bool GetBool(string name) => _parameters.TryGetValue(StringToHash(name), out object v) && v is bool b && b;
+        public void SetFloat(string name, float value) => _parameters[StringToHash(name)] = value;
+        public float GetFloat(string name) => _parameters.TryGetValue(StringToHash(name), out object v) && v is float f ? f : 0;
+        public void SetInteger(string name, int value) => _parameters[StringToHash(name)] = value;
+    }
+
+    public sealed class Animation : Behaviour
+    {
+        /// <summary>Stand-in only: how many times it was played.</summary>
+        public int playCount;
+        public bool isPlaying => playCount > 0;
+        public bool Play() { playCount++; return true; }
+        public void Stop() { }
+    }
+
+    public sealed class ParticleSystem : Component
+    {
+        public bool isPlaying { get; private set; }
+        public void Play() => isPlaying = true;
+        public void Stop() => isPlaying = false;
+    }
+
+    public sealed class AudioSource : Behaviour
+    {
+        public AudioClip clip;
+        public float volume = 1;
+        public float pitch = 1;
+        public bool loop;
+        public bool playOnAwake = true;
+        /// <summary>Stand-in only: the clips played with PlayOneShot, in order.</summary>
+        public readonly List<AudioClip> oneShots = new List<AudioClip>();
+        public bool isPlaying { get; private set; }
+        public void Play() => isPlaying = true;
+        public void Stop() => isPlaying = false;
+        public void Pause() => isPlaying = false;
+        public void UnPause() => isPlaying = true;
+        public void PlayOneShot(AudioClip clip) => oneShots.Add(clip);
+    }
+}
