@@ -1,1 +1,4 @@
-class P { static void Main(){} }
+class Program
+{
+    static void Main() => Game.Run(System.Console.In);
+}

@@ -18,6 +18,7 @@ namespace UnityEngine
         static int _building;
         static readonly List<MonoBehaviour> _pendingAwake = new List<MonoBehaviour>();
         static readonly List<Object> _destroyQueue = new List<Object>();
+        static readonly List<(Object obj, float at)> _destroyLater = new List<(Object, float)>();
         static readonly List<Coroutine> _coroutines = new List<Coroutine>();
         internal static readonly List<AsyncOperation> Loads = new List<AsyncOperation>();
         internal static int PendingScene = -1;
@@ -25,6 +26,9 @@ namespace UnityEngine
         static float _fixedClock;
 
         public static int Frame { get; private set; }
+
+        /// <summary>The root objects of the loaded scenes, DontDestroyOnLoad ones included, in the order they were made.</summary>
+        public static GameObject[] Roots => Objects.Where(go => !go.destroyed && !go.isAsset && go.transform.parent == null).ToArray();
 
         /// <summary>Builds prefabs: GameObjects made inside are assets and run no scripts.</summary>
         public static T BuildAsset<T>(Func<T> build)
@@ -54,6 +58,7 @@ namespace UnityEngine
             Assets.Clear();
             _pendingAwake.Clear();
             _destroyQueue.Clear();
+            _destroyLater.Clear();
             _coroutines.Clear();
             Loads.Clear();
             PendingScene = -1;
@@ -97,6 +102,8 @@ namespace UnityEngine
             Call("LateUpdate");
             RunCoroutines(true);
 
+            foreach (var later in _destroyLater.ToArray())
+                if (Time.time >= later.at) { _destroyLater.Remove(later); Destroy(later.obj, false); }
             Object[] queue = _destroyQueue.ToArray();
             _destroyQueue.Clear();
             foreach (Object o in queue) Destroy(o, true);
@@ -246,6 +253,12 @@ namespace UnityEngine
             }
         }
 
+        internal static void DestroyLater(Object obj, float seconds)
+        {
+            if (seconds <= 0) Destroy(obj, false);
+            else _destroyLater.Add((obj, Time.time + seconds));
+        }
+
         /// <summary>Destroys every scene object that is not kept with DontDestroyOnLoad.</summary>
         internal static void UnloadScene()
         {
@@ -262,7 +275,7 @@ namespace UnityEngine
         static MethodInfo Find(Type type, string name)
         {
             if (_methods.TryGetValue((type, name), out MethodInfo m)) return m;
-            for (Type t = type; m == null && t != null && t.Assembly != typeof(Engine).Assembly; t = t.BaseType)
+            for (Type t = type; m == null && t != null && t != typeof(MonoBehaviour) && t != typeof(ScriptableObject); t = t.BaseType)
                 m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
                     .FirstOrDefault(x => x.Name == name && x.GetParameters().Length <= 1);
             return _methods[(type, name)] = m;

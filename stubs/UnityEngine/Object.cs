@@ -44,7 +44,7 @@ namespace UnityEngine
 
         /// <summary>Destroys at the end of the frame; a destroyed object then == null.</summary>
         public static void Destroy(Object obj) => Engine.Destroy(obj, false);
-        public static void Destroy(Object obj, float t) => Engine.Destroy(obj, false);
+        public static void Destroy(Object obj, float t) => Engine.DestroyLater(obj, t);
         public static void DestroyImmediate(Object obj) => Engine.Destroy(obj, true);
 
         public static void DontDestroyOnLoad(Object target)

@@ -47,3 +47,20 @@ namespace UnityEngine.UI
         public string text = "";
     }
 }
+
+namespace UnityEngine.UI
+{
+    /// <summary>Lays its active children out in a row, spacing apart, as Unity's layout does each frame.</summary>
+    public class HorizontalLayoutGroup : MonoBehaviour
+    {
+        public float spacing = 100;
+
+        void LateUpdate()
+        {
+            int i = 0;
+            foreach (Transform child in transform)
+                if (child.gameObject.activeSelf)
+                    child.localPosition = new Vector3(i++ * spacing, child.localPosition.y, child.localPosition.z);
+        }
+    }
+}
