@@ -128,7 +128,7 @@ static class GameAssets
         {
             Rigidbody2D rb = go.Add<Rigidbody2D>();
             rb.mass = mass;
-            rb.drag = 0.5f;
+            rb.drag = 0.1f;
             rb.constraints = RigidbodyConstraints2D.FreezeAll;
             return rb;
         }
@@ -140,22 +140,22 @@ static class GameAssets
             return go;
         }
 
-        GameObject body = Part("Body", root.transform, new Vector3(0, 1.5f));
+        GameObject body = Part("Body", root.transform, new Vector3(0, 2.2f));
         Rigidbody2D bodyRigid = Body(body, 10);
         body.Add<BoxCollider2D>().size = new Vector2(3, 1);
         ChildCollider bodyCollider = body.Add<ChildCollider>();
-        var wheels = new[] { Part("WheelBack", root.transform, new Vector3(-1.2f, 0.5f)), Part("WheelFront", root.transform, new Vector3(1.2f, 0.5f)) };
+        var wheels = new[] { Part("WheelBack", root.transform, new Vector3(-1.3f, 1)), Part("WheelFront", root.transform, new Vector3(1.3f, 1)) };
         var joints = new WheelJoint2D[2];
         for (int i = 0; i < 2; i++)
         {
             Body(wheels[i], 1);
-            wheels[i].Add<CircleCollider2D>().radius = 0.5f;
+            wheels[i].Add<CircleCollider2D>().radius = 1;
             wheels[i].Add<ChildCollider>();
             joints[i] = body.Add<WheelJoint2D>();
             joints[i].connectedBody = wheels[i].GetComponent<Rigidbody2D>();
-            joints[i].anchor = new Vector2(i == 0 ? -1.2f : 1.2f, -1);
+            joints[i].anchor = new Vector2(i == 0 ? -1.3f : 1.3f, -1.2f);
         }
-        BoxCollider2D checkAir = Part("CheckAir", body.transform, new Vector3(0, -1.3f)).Add<BoxCollider2D>();
+        BoxCollider2D checkAir = Part("CheckAir", body.transform, new Vector3(0, -2.1f)).Add<BoxCollider2D>();
         checkAir.size = new Vector2(3, 0.6f);
         checkAir.enabled = false;
 

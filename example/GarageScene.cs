@@ -186,8 +186,6 @@ static class GarageScene
             .Set("_dailyGift", daily).Set("_hourlyGift", hourly).Set("_backgroundCanvas", backgroundCanvas)
             .Set("_mainIconCanvas", mainIcons).Set("_iap", iap).Set("_music", canvas.gameObject.Add<AudioSource>());
         MissionUI missions = MissionPanel(canvas, false);
-        Child(missions, "PauseReplay").SetActive(false);
-        Child(missions, "PauseGarage").SetActive(false);
         Clickable("Missions", left, () => missions.SetActive(true));
         Clickable("CloseMissions", missions, () => missions.SetActive(false));
         Settings(canvas, false);
@@ -216,11 +214,14 @@ static class GarageScene
                 .Set("_filter", (RectTransform)Go(name + "Bar", line).transform).Set("_price", Label(name + "Price", line));
         }
         MissionUI missions = panel.Add<MissionUI>();
-        return missions.Set("_data", GameAssets.Missions).Set("_missionOne", Line(1)).Set("_missionTwo", Line(2)).Set("_missionThree", Line(3))
+        missions.Set("_data", GameAssets.Missions).Set("_missionOne", Line(1)).Set("_missionTwo", Line(2)).Set("_missionThree", Line(3))
             .Set("_replay", Clickable("PauseReplay", panel, () => MonoSingleton<UIController>.Instance.Replay()))
             .Set("_gara", Clickable("PauseGarage", panel, () => MonoSingleton<UIController>.Instance.BackToGara()))
             .Set("_ok", Clickable("OK", panel, () => missions.SetActive(false)))
             .Set("_iconKill", Sprite("kill")).Set("_iconCombo", Sprite("combo"));
+        Child(panel, "PauseReplay").SetActive(false);
+        Child(panel, "PauseGarage").SetActive(false);
+        return missions;
     }
 
     /// <summary>Music and sound switches, the volume panel and the map number field.</summary>

@@ -135,7 +135,7 @@ static class MapScene
         DistanceNodeUI node = Go("DistanceNodeUI", canvas).Add<DistanceNodeUI>();
         node.endX = 300;
 
-        MissionUI missions = GarageScene.MissionPanel(canvas, false);
+        MissionUI missions = GarageScene.MissionPanel(canvas, true);
 
         GameObject distance = Go("DistanceUI", canvas, false);
         DistanceUI distanceUi = distance.Add<DistanceUI>();

@@ -61,6 +61,7 @@ public class GameController : MonoBehaviour
     IEnumerator Start()
     {
         _ui = MonoSingleton<UIController>.Instance;
+        MonoSingleton<MapLoading>.Instance.ActivePanel(false);
 
         GameObject selected = GameSettings.Instance.SelectedCar;
         GameObject carObject = Instantiate(selected, _startPoint.position, Quaternion.identity);
@@ -92,6 +93,8 @@ public class GameController : MonoBehaviour
         }
         _ui.DisplayStartCount(0);
 
+        // The missions shown while counting down make way for the run.
+        _ui.MissionUI.SetActive(false);
         _car.enabled = true;
         _camera.StartFollow();
 

@@ -174,7 +174,7 @@ namespace UnityEngine
                         Vector2 along = ((Vector2)rb.transform.right).normalized;
                         float target = -j.motor.motorSpeed * Mathf.Deg2Rad * radius;
                         float current = Vector2.Dot(rb.velocity, along);
-                        float step = j.motor.maxMotorTorque / (rb.mass * 500f) * dt;
+                        float step = j.motor.maxMotorTorque / (rb.mass * 200f) * dt;
                         rb.velocity += along * Mathf.Clamp(target - current, -step, step);
                     }
                     rb.velocity *= 1 / (1 + rb.drag * dt);
