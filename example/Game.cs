@@ -79,7 +79,8 @@ public static class Game
         return !(go.transform is RectTransform) || Math.Abs(go.transform.position.x - go.transform.root.position.x) <= 640;
     }
 
-    static System.Collections.Generic.IEnumerable<GameObject> All()
+    /// <summary>Every object of the loaded scenes, depth first.</summary>
+    public static System.Collections.Generic.IEnumerable<GameObject> All()
     {
         System.Collections.Generic.IEnumerable<GameObject> Tree(Transform t) =>
             new[] { t.gameObject }.Concat(t.Cast<Transform>().SelectMany(Tree));
@@ -127,18 +128,24 @@ public static class Game
     public static void Show()
     {
         foreach (GameObject go in All().Where(Visible))
-        {
-            if (go.GetComponent<Text>() is Text text && text.text.Length > 0) Console.WriteLine($"{go.name}: {text.text}");
-            else if (go.GetComponent<Image>() is Image image && image.type == Image.Type.Filled) Console.WriteLine($"{go.name}: fill {image.fillAmount.ToString("0.00", CultureInfo.InvariantCulture)}");
-            else if (go.name.EndsWith("Pips") || go.name.EndsWith("Stars"))
-                Console.WriteLine($"{go.name}: " + string.Concat(go.transform.Cast<Transform>().Where(t => t.gameObject.activeSelf)
-                    .Select(t => t.GetComponent<Image>().sprite?.name == "pip-off" ? '-' : '#')));
-        }
+            if (Line(go) is string line) Console.WriteLine(line);
         if (GameController.Instance != null && GameController.Instance.Car != null)
         {
             CarControl car = GameController.Instance.Car;
             Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "Car: x {0:0.0}, speed {1:0.0}, fuel {2:0.0}, boost {3:0.0}, bullets {4}",
                 car.RigidPos.x, car.CurrentSpeed, car.CurrentFuel, car.CurrentBoostFuel, car.BulletCount));
         }
+    }
+
+    /// <summary>What show prints for the object, or null.</summary>
+    public static string Line(GameObject go)
+    {
+        if (go.GetComponent<Text>() is Text text && text.text.Length > 0) return $"{go.name}: {text.text}";
+        if (go.GetComponent<Image>() is Image image && image.type == Image.Type.Filled)
+            return $"{go.name}: fill {image.fillAmount.ToString("0.00", CultureInfo.InvariantCulture)}";
+        if (go.name.EndsWith("Pips") || go.name.EndsWith("Stars"))
+            return $"{go.name}: " + string.Concat(go.transform.Cast<Transform>().Where(t => t.gameObject.activeSelf)
+                .Select(t => t.GetComponent<Image>().sprite?.name == "pip-off" ? '-' : '#'));
+        return null;
     }
 }

@@ -62,7 +62,7 @@ static class GameAssets
         });
         DailyGifts = Gifts("DailyGift", new[] { 100, 200, 300, 400, 500, 700, 0 });
         SecondDailyGifts = Gifts("DailyGiftAfterOneCircle", new[] { 200, 300, 400, 500, 600, 800, 1000 });
-        Story = Skeleton("Story", ("animation", 2f));
+        Story = Skeleton("Story", ("animation", 1.5f));
         Warning = Skeleton("Warning", ("ammo", 1f), ("boost", 1f), ("fuel", 1f), ("kaboom", 1f));
     }
 

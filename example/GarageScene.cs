@@ -37,7 +37,8 @@ static class GarageScene
         Button play = goGroup.gameObject.Add<Button>();
         Button prev = Clickable("PrevCar", mainIcons);
         Button next = Clickable("NextCar", mainIcons);
-        Firework firework = Make<Firework>(canvas).Set("_particles", Many(3, i => Go("Spark" + i, canvas).Add<ParticleSystem>()));
+        Firework firework = Make<Firework>(canvas);
+        firework.Set("_particles", Many(3, i => Go("Spark" + i, firework).Add<ParticleSystem>()));
         RatController rat = Go("RatController", background).Add<RatController>();
         rat.gameObject.Add<Animator>();
         rat.transform.localPosition = new Vector3(300, -200);

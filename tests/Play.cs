@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -25,4 +26,27 @@ static class Play
 
     /// <summary>The text shown on screen under that name.</summary>
     public static string Shown(string name) => Game.Find(name).GetComponent<Text>().text;
+}
+
+static class Garage
+{
+    /// <summary>A new player's first start, waited into the garage.</summary>
+    public static void Open()
+    {
+        Play.FreshStart();
+        Play.Wait(8);
+    }
+
+    /// <summary>Saves the player data as the game does, starts again and waits into the garage.</summary>
+    public static void Reopen()
+    {
+        GameSettings.Instance.SavePlayerData(GameSettings.SavedPlayerPath);
+        Play.Restart();
+        Play.Wait(8);
+    }
+
+    public static GameSettings.PlayerData Player => GameSettings.Instance.PlayerInfo;
+    public static int[] Levels(int car) => Player.boughtCar.Find(c => c.carIndex == car).upgraded;
+    public static bool Visible(string name) => Game.All().Any(go => go.name == name && Game.Visible(go));
+    public static bool Active(string name) => Game.All().Any(go => go.name == name && go.activeInHierarchy);
 }

@@ -53,7 +53,12 @@ namespace UnityEngine
         /// <summary>Forgets every object and scene state: a fresh start of the player, for tests.</summary>
         public static void Reset()
         {
-            foreach (GameObject go in Objects.ToArray()) go.destroyed = true;
+            foreach (GameObject go in Objects.ToArray())
+            {
+                foreach (Component c in go.components) c.destroyed = true;
+                go.destroyed = true;
+            }
+            foreach (ScriptableObject so in Assets) so.destroyed = true;
             Objects.Clear();
             Assets.Clear();
             _pendingAwake.Clear();
