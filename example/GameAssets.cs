@@ -4,6 +4,7 @@
 using System;
 using System.Linq;
 using Spine.Unity;
+using UnityEngine.Audio;
 using UnityEngine;
 using static Build;
 
@@ -20,6 +21,7 @@ static class GameAssets
     public static MissionData Missions;
     public static DailyGiftData DailyGifts, SecondDailyGifts;
     public static SkeletonDataAsset Story, Warning;
+    public static AudioMixer Music, Sound;
     public static Sprite[] MapSprites = Many(5, i => Sprite("map" + i));
 
     public static void Register()
@@ -62,6 +64,8 @@ static class GameAssets
         });
         DailyGifts = Gifts("DailyGift", new[] { 100, 200, 300, 400, 500, 700, 0 });
         SecondDailyGifts = Gifts("DailyGiftAfterOneCircle", new[] { 200, 300, 400, 500, 600, 800, 1000 });
+        Music = new AudioMixer { name = "Music" };
+        Sound = new AudioMixer { name = "Sound" };
         Story = Skeleton("Story", ("animation", 1.5f));
         Warning = Skeleton("Warning", ("ammo", 1f), ("boost", 1f), ("fuel", 1f), ("kaboom", 1f));
     }

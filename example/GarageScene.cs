@@ -194,7 +194,8 @@ static class GarageScene
         SpriteRenderer nativeImage = Go("NativeAdImage", canvas).Add<SpriteRenderer>();
         NativeAds native = Make<NativeAds>(canvas).Set("_image", nativeImage);
         GameObject tv = Go("TV", mainIcons, false);
-        Make<TiviAds>(canvas).Set("_ui", ui).Set("_tiviUI", tv);
+        TiviAds tivi = Make<TiviAds>(canvas).Set("_ui", ui).Set("_tiviUI", tv);
+        tv.Add<Button>().onClick.AddListener(tivi.OnClickTivi);
         carPanel.Set("_nativeAds", native).Set("_nativeCar", nativeImage.transform).Set("_carChildPrefab", carChild)
             .Set("_upgradePartPrefab", upgradePart).Set("_panelAnim", new[] { top, left, right }).Set("_prevCar", prev).Set("_nextCar", next);
         Clickable("Rate", left, ui.Rate);

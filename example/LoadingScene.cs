@@ -20,8 +20,7 @@ static class LoadingScene
             .Set("_mapEffects", Many(5, i => Go("Map" + (i + 1) + "Effect", panel)))
             .Set("_lineEffects", Many(4, i => Fill("Line" + (i + 1) + "To" + (i + 2), panel, 1)));
 
-        var music = new AudioMixer { name = "Music" };
-        var sound = new AudioMixer { name = "Sound" };
+        AudioMixer music = GameAssets.Music, sound = GameAssets.Sound;
         AudioMixerSnapshot Snapshot(AudioMixer mixer, string name) => new AudioMixerSnapshot { name = name, audioMixer = mixer };
         SoundManager soundManager = Make<SoundManager>();
         soundManager.Set("_audio", soundManager.gameObject.Add<AudioSource>())

@@ -19,8 +19,10 @@ public class IAPManager : MonoBehaviour, IStoreListener
 	[SerializeField]
 	private Button[] _ipaButtons;
 	#endregion
-	private static IStoreController m_StoreController;
-	private static IExtensionProvider m_StoreExtensionProvider;
+	// Kept per manager: each garage visit initializes the store with its own manager as the
+	// listener, so purchases reach the garage that is open.
+	private IStoreController m_StoreController;
+	private IExtensionProvider m_StoreExtensionProvider;
 
 	public void StartIAP()
 	{

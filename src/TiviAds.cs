@@ -6,12 +6,31 @@ public class TiviAds : MonoBehaviour
 {
     [SerializeField] private GarageUI _ui;
     [SerializeField] private GameObject _tiviUI;
+
+    private void Start()
+    {
+        InitFirstDayLoginAds();
+    }
+
     private void InitFirstDayLoginAds()
     {
         // Returns early while the stored day is today or later, which is the case after
         // EarnFirstDayLogin has run.
         if (GameSettings.Instance.PlayerInfo.currentDay.Date >= DateTime.Now.Date) return;
-        
+        _tiviUI.SetActive(true);
+    }
+
+    /// <summary>
+    /// The TV's button: the gift is paid through a rewarded ad, and the TV hides once it is.
+    /// </summary>
+    public void OnClickTivi()
+    {
+        Admob.Instance.ShowReward(() =>
+        {
+            EarnFirstDayLogin();
+            _tiviUI.SetActive(false);
+            _ui.RefreshUpgradePrices();
+        });
     }
 
     private void EarnFirstDayLogin()
