@@ -5,6 +5,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using Spine.Unity;
 using UnityEngine;
 using Scenes = UnityEngine.SceneManagement.SceneManager;
 using UnityEngine.UI;
@@ -132,8 +133,8 @@ public static class Game
         if (GameController.Instance != null && GameController.Instance.Car != null)
         {
             CarControl car = GameController.Instance.Car;
-            Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "Car: x {0:0.0}, speed {1:0.0}, fuel {2:0.0}, boost {3:0.0}, bullets {4}",
-                car.RigidPos.x, car.CurrentSpeed, car.CurrentFuel, car.CurrentBoostFuel, car.BulletCount));
+            Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "Car: x {0:0.0}, speed {1:0.0}, fuel {2:0.0}, boost {3:0.0}, bullets {4}, coins {5}, zombies {6}",
+                car.RigidPos.x, car.CurrentSpeed, car.CurrentFuel, car.CurrentBoostFuel, car.BulletCount, car.CoinEarn, GameController.Instance.CurrentZombieCount));
         }
     }
 
@@ -143,6 +144,9 @@ public static class Game
         if (go.GetComponent<Text>() is Text text && text.text.Length > 0) return $"{go.name}: {text.text}";
         if (go.GetComponent<Image>() is Image image && image.type == Image.Type.Filled)
             return $"{go.name}: fill {image.fillAmount.ToString("0.00", CultureInfo.InvariantCulture)}";
+        if (go.GetComponent<SkeletonAnimation>() is SkeletonAnimation spine && spine.state.Tracks.TryGetValue(0, out Spine.TrackEntry track))
+            return $"{go.name}: {track.Animation.Name}";
+        if (go.GetComponent<Animation>() is Animation played && played.playCount > 0) return $"{go.name}: played {played.playCount}";
         if (go.name.EndsWith("Pips") || go.name.EndsWith("Stars"))
             return $"{go.name}: " + string.Concat(go.transform.Cast<Transform>().Where(t => t.gameObject.activeSelf)
                 .Select(t => t.GetComponent<Image>().sprite?.name == "pip-off" ? '-' : '#'));

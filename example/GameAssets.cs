@@ -132,7 +132,7 @@ static class GameAssets
         {
             Rigidbody2D rb = go.Add<Rigidbody2D>();
             rb.mass = mass;
-            rb.drag = 0.1f;
+            rb.drag = 0.3f;
             rb.constraints = RigidbodyConstraints2D.FreezeAll;
             return rb;
         }

@@ -24,7 +24,7 @@ static class MapScene
             if (n % 4 == 3) Box(new Vector3(x, 1));
             else Zombies(x, 1 + n % 3);
             Pickup<CoinBonus>("Coin", new Vector3(x + 5, 1.5f), GameAssets.CoinLayer, ClipName.Coin).moneyEarn = 5;
-            if (n % 5 == 2) Pickup<FuelBonus>("Fuel", new Vector3(x + 8, 1.5f), 0, ClipName.Gas).fuelEarn = 6;
+            if (n % 8 == 4) Pickup<FuelBonus>("Fuel", new Vector3(x + 8, 1.5f), 0, ClipName.Gas).fuelEarn = 6;
             if (n % 7 == 4) Pickup<BoostBonus>("BoostFuel", new Vector3(x + 8, 1.5f), 0, ClipName.None).boostEarn = 2;
             if (n % 9 == 6) Pickup<MagnetBonus>("Magnet", new Vector3(x + 9, 1.5f), 0, ClipName.None).duration = 5;
         }
@@ -43,7 +43,8 @@ static class MapScene
         Camera camera = cameraObject.Add<Camera>();
         camera.orthographicSize = 11;
         CameraFollow follow = cameraObject.Add<CameraFollow>().Set("_bound", bound.transform).Set("_door", door.transform)
-            .Set("_endPoint", endPoint).Set("_endX", endX + 12);
+            .Set("_endPoint", endPoint).Set("_endX", endX + 12)
+            .Set("_speedStartZoom", 30f).Set("_speedMaxZoom", 120f);
         GameObject active = new GameObject("ActiveObstacle");
         active.transform.SetParent(cameraObject.transform, false);
         active.Add<BoxCollider2D>().size = new Vector2(60, 30);
@@ -58,12 +59,13 @@ static class MapScene
         sink.Add<DestroyObject>();
 
         GameObject start = new GameObject("StartPoint");
+        start.transform.position = new Vector3(0, 2.2f);
         Make<GameController>().Set("_startPoint", start.transform).Set("_target", target).Set("_camera", follow);
         Make<DistanceManager>().Set("startX", 0f).Set("endX", endX);
         Hud(endX);
     }
 
-    static void Zombies(float x, int count)
+    public static void Zombies(float x, int count)
     {
         for (int i = 0; i < count; i++)
         {
@@ -78,7 +80,7 @@ static class MapScene
         }
     }
 
-    static void Box(Vector3 at)
+    public static void Box(Vector3 at)
     {
         GameObject box = new GameObject("Box") { tag = "Obstacle" };
         box.transform.position = at;
@@ -88,7 +90,7 @@ static class MapScene
         box.Add<Obstacle>().Set("_breakForce", 1.5f).Set("_clipName", ClipName.Box).Set("_money", 0).Set("_body", body);
     }
 
-    static T Pickup<T>(string name, Vector3 at, int layer, ClipName clip) where T : Bonus
+    public static T Pickup<T>(string name, Vector3 at, int layer, ClipName clip) where T : Bonus
     {
         GameObject go = new GameObject(name) { layer = layer };
         go.transform.position = at;

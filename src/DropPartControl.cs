@@ -85,10 +85,12 @@ public class DropPartControl : MonoBehaviour
                 }
                 else
                 {
-                    // With the boost part gone, this returns to the gun step and recurses; if the
-                    // gun is also gone, the gun step breaks without recursing, so the loop ends.
+                    // With the boost part gone, this returns to the gun step, and retries it at once
+                    // only when the gun is out of ammo: a gun with ammo would send the call back
+                    // here without end.
                     _currentDrop--;
-                    Drop(car);
+                    if (car.BulletCount <= 0)
+                        Drop(car);
                 }
                 break;
         }

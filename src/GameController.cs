@@ -82,6 +82,8 @@ public class GameController : MonoBehaviour
         carObject.SetActive(true);
 
         _car = carObject.GetComponent<CarControl>();
+        // The start point marks where the body goes; the wheels hang from it on their joints.
+        carObject.transform.position += (Vector3)((Vector2)_startPoint.position - _car.RigidPos);
         _car.AssignProperty(property);
         MonoSingleton<DistanceManager>.Instance.car = _car;
 

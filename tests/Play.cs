@@ -50,3 +50,31 @@ static class Garage
     public static bool Visible(string name) => Game.All().Any(go => go.name == name && Game.Visible(go));
     public static bool Active(string name) => Game.All().Any(go => go.name == name && go.activeInHierarchy);
 }
+
+static class Map
+{
+    public static CarControl Car => GameController.Instance.Car;
+    public static Rigidbody2D Body => Car.GetComponentsInChildren<Rigidbody2D>()[0];
+
+    /// <summary>From the garage through go into the current map, past the countdown.</summary>
+    public static CarControl Start(Action<GameSettings.PlayerData> setup = null)
+    {
+        Garage.Open();
+        setup?.Invoke(Garage.Player);
+        Garage.Reopen();
+        Game.Click("GoButton");
+        while (!UnityEngine.SceneManagement.SceneManager.GetActiveScene().name.StartsWith("Map")) Engine.Step();
+        Play.Wait(4.1f);
+        return Car;
+    }
+
+    /// <summary>Takes the map's own obstacles and pickups away, for a test that lays its own.</summary>
+    public static void ClearRoad()
+    {
+        foreach (GameObject go in Game.All().Where(go => go.GetComponent<Obstacle>() != null || go.GetComponent<Bonus>() != null).ToArray())
+            UnityEngine.Object.DestroyImmediate(go);
+    }
+
+    public static bool Played(string name) => Game.Find(name).GetComponent<Animation>().playCount > 0;
+    public static string Warning => Game.Line(Game.Find("WarningSpine"));
+}
