@@ -78,3 +78,17 @@ static class Map
     public static bool Played(string name) => Game.Find(name).GetComponent<Animation>().playCount > 0;
     public static string Warning => Game.Line(Game.Find("WarningSpine"));
 }
+
+static class Output
+{
+    /// <summary>What the game prints while <paramref name="act"/> runs.</summary>
+    public static string Of(Action act)
+    {
+        TextWriter was = Console.Out;
+        var text = new StringWriter();
+        Console.SetOut(text);
+        try { act(); }
+        finally { Console.SetOut(was); }
+        return text.ToString();
+    }
+}
