@@ -233,8 +233,12 @@ static class GarageScene
         SettingPanelOnOff onOff = panel.Add<SettingPanelOnOff>()
             .Set("_musicButton", Clickable("MusicSwitch", panel)).Set("_soundButton", Clickable("SoundSwitch", panel))
             .Set("_musicText", Label("MusicText", panel)).Set("_soundText", Label("SoundText", panel));
+        Clickable("Settings", parent, () => panel.SetActive(true));
+        Clickable("CloseSettings", panel, () => panel.SetActive(false));
         GameObject volumePanel = Go("VolumePanel", panel);
-        volumePanel.Add<SettingPanelVolume>().Set("_panelObject", volumePanel)
+        SettingPanelVolume volume = volumePanel.Add<SettingPanelVolume>();
+        Clickable("Volume", panel, () => volume.SetActive(true));
+        volume.Set("_panelObject", volumePanel)
             .Set("_musicVolumeSlider", Go("MusicVolume", volumePanel).Add<Slider>())
             .Set("_sfxVolumeSlider", Go("SfxVolume", volumePanel).Add<Slider>())
             .Set("_decMusicButton", Clickable("MusicDown", volumePanel)).Set("_incMusicButton", Clickable("MusicUp", volumePanel))
