@@ -60,7 +60,7 @@ public static class Game
         }
         catch (Exception e) when (e is IndexOutOfRangeException || e is ArgumentException || e is NullReferenceException || e is FormatException)
         {
-            Console.WriteLine($"cannot {line}: {e}");
+            Console.WriteLine($"cannot {line}: {e.Message}");
         }
         return true;
     }
