@@ -24,7 +24,7 @@ static class MapScene
             if (n % 4 == 3) Box(new Vector3(x, 1));
             else Zombies(x, 1 + n % 3);
             Pickup<CoinBonus>("Coin", new Vector3(x + 5, 1.5f), GameAssets.CoinLayer, ClipName.Coin).moneyEarn = 5;
-            if (n % 8 == 4) Pickup<FuelBonus>("Fuel", new Vector3(x + 8, 1.5f), 0, ClipName.Gas).fuelEarn = 6;
+            if (n % 12 == 6) Pickup<FuelBonus>("Fuel", new Vector3(x + 8, 1.5f), 0, ClipName.Gas).fuelEarn = 6;
             if (n % 7 == 4) Pickup<BoostBonus>("BoostFuel", new Vector3(x + 8, 1.5f), 0, ClipName.None).boostEarn = 2;
             if (n % 9 == 6) Pickup<MagnetBonus>("Magnet", new Vector3(x + 9, 1.5f), 0, ClipName.None).duration = 5;
         }
