@@ -146,6 +146,7 @@ public static class Game
             return $"{go.name}: fill {image.fillAmount.ToString("0.00", CultureInfo.InvariantCulture)}";
         if (go.GetComponent<SkeletonAnimation>() is SkeletonAnimation spine && spine.state.Tracks.TryGetValue(0, out Spine.TrackEntry track))
             return $"{go.name}: {track.Animation.Name}";
+        if (go.GetComponent<Slider>() is Slider slider) return $"{go.name}: {slider.value.ToString(CultureInfo.InvariantCulture)}";
         if (go.GetComponent<Animation>() is Animation played && played.playCount > 0) return $"{go.name}: played {played.playCount}";
         if (go.name.EndsWith("Pips") || go.name.EndsWith("Stars"))
             return $"{go.name}: " + string.Concat(go.transform.Cast<Transform>().Where(t => t.gameObject.activeSelf)

@@ -70,7 +70,7 @@ static class GarageScene
         }
 
         // Upgrade popup.
-        CanvasGroup popupPanel = Group("UpgradePopup", canvas, false);
+        CanvasGroup popupPanel = Group("UpgradePopupUI", canvas, false);
         UpgradePopupUI popup = popupPanel.gameObject.Add<UpgradePopupUI>();
         Text popupPrice = Label("PopupPrice", popupPanel);
         GameObject popupPips = Go("PopupPips", popupPanel);
@@ -103,7 +103,7 @@ static class GarageScene
             .Set("_buttonGo", goGroup).Set("_buttonShop", shopButton);
 
         // Unlock panel.
-        CanvasGroup unlockPanel = Group("UnlockPanel", canvas, false);
+        CanvasGroup unlockPanel = Group("UnlockCarUI", canvas, false);
         UnlockCarUI unlock = unlockPanel.gameObject.Add<UnlockCarUI>();
         Image[] Stars(string name)
         {
@@ -229,13 +229,13 @@ static class GarageScene
     /// <summary>Music and sound switches, the volume panel and the map number field.</summary>
     public static SettingPanelOnOff Settings(Object parent, bool active)
     {
-        GameObject panel = Go("SettingPanel", parent, active);
+        GameObject panel = Go("SettingPanelOnOff", parent, active);
         SettingPanelOnOff onOff = panel.Add<SettingPanelOnOff>()
             .Set("_musicButton", Clickable("MusicSwitch", panel)).Set("_soundButton", Clickable("SoundSwitch", panel))
             .Set("_musicText", Label("MusicText", panel)).Set("_soundText", Label("SoundText", panel));
         Clickable("Settings", parent, () => panel.SetActive(true));
         Clickable("CloseSettings", panel, () => panel.SetActive(false));
-        GameObject volumePanel = Go("VolumePanel", panel);
+        GameObject volumePanel = Go("SettingPanelVolume", panel);
         SettingPanelVolume volume = volumePanel.Add<SettingPanelVolume>();
         Clickable("Volume", panel, () => volume.SetActive(true));
         volume.Set("_panelObject", volumePanel)
