@@ -18,7 +18,5 @@ namespace Firebase.Analytics
 
         public static void LogEvent(string name) => Keep(name);
         public static void LogEvent(string name, string parameterName, int parameterValue) => Keep($"{name} {parameterName}={parameterValue}");
-        public static void LogEvent(string name, string parameterName, string parameterValue) => Keep($"{name} {parameterName}={parameterValue}");
-        public static void LogEvent(string name, string parameterName, double parameterValue) => Keep($"{name} {parameterName}={parameterValue}");
     }
 }

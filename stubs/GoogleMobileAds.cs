@@ -11,7 +11,6 @@ namespace GoogleMobileAds.Api
     {
         public class Builder
         {
-            public Builder AddTestDevice(string id) => this;
             public AdRequest Build() => new AdRequest();
         }
     }
@@ -65,26 +64,16 @@ namespace GoogleMobileAds.Api
     public class InterstitialAd
     {
         bool _loaded;
-        public event EventHandler<EventArgs> OnAdLoaded;
-        public event EventHandler<EventArgs> OnAdOpening;
-        public event EventHandler<EventArgs> OnAdClosed;
-
         public InterstitialAd(string adUnitId) { }
         public bool IsLoaded() => _loaded;
 
-        public void LoadAd(AdRequest request)
-        {
-            _loaded = true;
-            OnAdLoaded?.Invoke(this, EventArgs.Empty);
-        }
+        public void LoadAd(AdRequest request) => _loaded = true;
 
         public void Show()
         {
             if (!_loaded) return;
             _loaded = false;
             Debug.Log("Ad: interstitial shown");
-            OnAdOpening?.Invoke(this, EventArgs.Empty);
-            OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
 
         public void Destroy() => _loaded = false;
@@ -102,8 +91,6 @@ namespace GoogleMobileAds.Api
     public class AdLoader
     {
         public event EventHandler<UnifiedNativeAdEventArgs> OnUnifiedNativeAdLoaded;
-        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
-
         public class Builder
         {
             public Builder(string adUnitId) { }

@@ -4,7 +4,7 @@ using System;
 using System.Collections;
 using UnityEngine;
 
-public enum LeanTweenType { linear, easeInOutQuad, easeOutQuad, easeInQuad }
+public enum LeanTweenType { linear, easeInOutQuad }
 
 public class LTDescr
 {
@@ -28,13 +28,7 @@ public class LeanTween : MonoBehaviour
 
     static float Ease(LeanTweenType type, float t)
     {
-        switch (type)
-        {
-            case LeanTweenType.easeInOutQuad: return t < 0.5f ? 2 * t * t : 1 - 2 * (1 - t) * (1 - t);
-            case LeanTweenType.easeOutQuad: return 1 - (1 - t) * (1 - t);
-            case LeanTweenType.easeInQuad: return t * t;
-            default: return t;
-        }
+        return type == LeanTweenType.easeInOutQuad ? (t < 0.5f ? 2 * t * t : 1 - 2 * (1 - t) * (1 - t)) : t;
     }
 
     static IEnumerator Move(Transform target, Vector3 to, float time, LTDescr d)

@@ -15,7 +15,6 @@ namespace Spine
     public class ExposedList<T>
     {
         public T[] Items = new T[0];
-        public int Count => Items.Length;
     }
 
     public class SkeletonData
@@ -63,7 +62,6 @@ namespace Spine.Unity
     {
         public SkeletonDataAsset skeletonDataAsset;
         AnimationState _state;
-        public AnimationState state => _state ??= new AnimationState(skeletonDataAsset != null ? skeletonDataAsset.GetSkeletonData(true) : new SkeletonData());
-        public AnimationState AnimationState => state;
+        public AnimationState state => _state ??= new AnimationState(skeletonDataAsset.GetSkeletonData(true));
     }
 }

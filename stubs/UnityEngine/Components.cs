@@ -7,23 +7,12 @@ using System.Collections.Generic;
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 arg0);
 
     public class UnityEvent
     {
         readonly List<UnityAction> _listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) => _listeners.Add(call);
-        public void RemoveListener(UnityAction call) => _listeners.Remove(call);
-        public void RemoveAllListeners() => _listeners.Clear();
         public void Invoke() { foreach (UnityAction a in _listeners.ToArray()) a(); }
-    }
-
-    public class UnityEvent<T0>
-    {
-        readonly List<UnityAction<T0>> _listeners = new List<UnityAction<T0>>();
-        public void AddListener(UnityAction<T0> call) => _listeners.Add(call);
-        public void RemoveAllListeners() => _listeners.Clear();
-        public void Invoke(T0 arg) { foreach (UnityAction<T0> a in _listeners.ToArray()) a(arg); }
     }
 }
 
@@ -44,8 +33,8 @@ namespace UnityEngine.Audio
 
 namespace UnityEngine
 {
-    public class Texture : Object { public int width = 1, height = 1; }
-    public sealed class Texture2D : Texture { public Texture2D(int width, int height) { this.width = width; this.height = height; } }
+    public class Texture : Object { }
+    public sealed class Texture2D : Texture { public Texture2D(int width, int height) { } }
     public sealed class Sprite : Object { }
     public sealed class Font : Object { }
     public sealed class AudioClip : Object { public float length = 1; }
@@ -55,13 +44,11 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public Material material = new Material();
-        public Material sharedMaterial { get => material; set => material = value; }
     }
 
     public sealed class SpriteRenderer : Renderer
     {
         public Sprite sprite;
-        public Color color = Color.white;
     }
 
     public sealed class Camera : Behaviour
@@ -107,34 +94,20 @@ namespace UnityEngine
     public sealed class Animator : Behaviour
     {
         readonly Dictionary<int, object> _parameters = new Dictionary<int, object>();
-        /// <summary>Stand-in only: the triggers set, in order.</summary>
-        public readonly List<string> triggers = new List<string>();
-        static readonly Dictionary<int, string> _names = new Dictionary<int, string>();
 
-        public static int StringToHash(string name)
-        {
-            int hash = name.GetHashCode();
-            _names[hash] = name;
-            return hash;
-        }
-
+        public static int StringToHash(string name) => name.GetHashCode();
         public void SetTrigger(string name) => SetTrigger(StringToHash(name));
-        public void SetTrigger(int id) { _parameters[id] = true; triggers.Add(_names[id]); }
-        public void ResetTrigger(string name) => _parameters.Remove(StringToHash(name));
+        public void SetTrigger(int id) => _parameters[id] = true;
         public void SetBool(string name, bool value) => _parameters[StringToHash(name)] = value;
         public bool GetBool(string name) => _parameters.TryGetValue(StringToHash(name), out object v) && v is bool b && b;
         public void SetFloat(string name, float value) => _parameters[StringToHash(name)] = value;
-        public float GetFloat(string name) => _parameters.TryGetValue(StringToHash(name), out object v) && v is float f ? f : 0;
-        public void SetInteger(string name, int value) => _parameters[StringToHash(name)] = value;
     }
 
     public sealed class Animation : Behaviour
     {
         /// <summary>Stand-in only: how many times it was played.</summary>
         public int playCount;
-        public bool isPlaying => playCount > 0;
         public bool Play() { playCount++; return true; }
-        public void Stop() { }
     }
 
     public sealed class ParticleSystem : Component
@@ -156,8 +129,6 @@ namespace UnityEngine
         public bool isPlaying { get; private set; }
         public void Play() => isPlaying = true;
         public void Stop() => isPlaying = false;
-        public void Pause() => isPlaying = false;
-        public void UnPause() => isPlaying = true;
         public void PlayOneShot(AudioClip clip) => oneShots.Add(clip);
     }
 }

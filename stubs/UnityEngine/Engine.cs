@@ -324,12 +324,6 @@ namespace UnityEngine
             foreach (Coroutine co in _coroutines) if (co.owner == (object)mb) co.stopped = true;
         }
 
-        internal static IEnumerator InvokeLater(MonoBehaviour mb, string method, float time)
-        {
-            yield return new WaitForSeconds(time);
-            SendMessage(mb, method);
-        }
-
         static void Advance(Coroutine co)
         {
             while (true)

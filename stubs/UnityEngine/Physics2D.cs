@@ -21,7 +21,6 @@ namespace UnityEngine
     public sealed class PhysicsMaterial2D : Object
     {
         public float friction = 0.4f;
-        public float bounciness;
     }
 
     public sealed class Rigidbody2D : Component
@@ -32,12 +31,10 @@ namespace UnityEngine
         /// <summary>Linear drag: velocity falls by 1 / (1 + drag * dt) each step.</summary>
         public float drag;
         public float angularDrag = 0.05f;
-        public float gravityScale = 1;
         public bool simulated = true;
         public Vector2 velocity;
         public float angularVelocity;
 
-        public bool isKinematic { get => bodyType == RigidbodyType2D.Kinematic; set => bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
         public Vector2 position { get => transform.position; set => transform.position = new Vector3(value.x, value.y, transform.position.z); }
         public float rotation { get => transform.rotation.ZAngle; set => transform.rotation = Quaternion.Euler(0, 0, value); }
 
@@ -47,15 +44,7 @@ namespace UnityEngine
             velocity += force / mass * (mode == ForceMode2D.Force ? Time.fixedDeltaTime : 1);
         }
 
-        public void AddTorque(float torque, ForceMode2D mode = ForceMode2D.Force)
-        {
-            if (bodyType == RigidbodyType2D.Dynamic) angularVelocity += torque / mass * (mode == ForceMode2D.Force ? Time.fixedDeltaTime : 1);
-        }
-
         public void MoveRotation(float angle) => rotation = angle;
-        public void MovePosition(Vector2 p) => position = p;
-        public void Sleep() => velocity = Vector2.zero;
-        public void WakeUp() { }
     }
 
     public abstract class Collider2D : Behaviour
@@ -84,7 +73,7 @@ namespace UnityEngine
 
     public sealed class BoxCollider2D : Collider2D
     {
-        public Vector2 size = Vector2.one;
+        public Vector2 size = new Vector2(1, 1);
         internal override Vector2 LocalExtents => size / 2;
     }
 
@@ -121,29 +110,20 @@ namespace UnityEngine
     public class Collision2D
     {
         public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
         public Vector2 relativeVelocity { get; internal set; }
-        public Rigidbody2D rigidbody => collider.attachedRigidbody;
-        public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
     }
 
     public struct RaycastHit2D
     {
         public Collider2D collider { get; internal set; }
-        public Vector2 point { get; internal set; }
         public Vector2 normal { get; internal set; }
         public float distance { get; internal set; }
-        public float fraction { get; internal set; }
-        public Transform transform => collider != null ? collider.transform : null;
-        public Rigidbody2D rigidbody => collider != null ? collider.attachedRigidbody : null;
         public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
 
     public static class Physics2D
     {
         public const int AllLayers = -1;
-        public static Vector2 gravity = new Vector2(0, -9.81f);
         static readonly HashSet<(Collider2D, Collider2D)> _touching = new HashSet<(Collider2D, Collider2D)>();
 
         static List<T> LiveComponents<T>() where T : Component
@@ -232,16 +212,16 @@ namespace UnityEngine
                 else
                 {
                     Vector2 va = a.attachedRigidbody?.velocity ?? Vector2.zero, vb = b.attachedRigidbody?.velocity ?? Vector2.zero;
-                    Send(a, "OnCollisionEnter2D", new Collision2D { collider = b, otherCollider = a, relativeVelocity = va - vb });
-                    Send(b, "OnCollisionEnter2D", new Collision2D { collider = a, otherCollider = b, relativeVelocity = vb - va });
+                    Send(a, "OnCollisionEnter2D", new Collision2D { collider = b, relativeVelocity = va - vb });
+                    Send(b, "OnCollisionEnter2D", new Collision2D { collider = a, relativeVelocity = vb - va });
                 }
             }
             foreach (var (a, b) in left)
             {
                 if (a.destroyed || b.destroyed) continue;
                 string message = a.isTrigger || b.isTrigger ? "OnTriggerExit2D" : "OnCollisionExit2D";
-                object toA = message == "OnTriggerExit2D" ? b : new Collision2D { collider = b, otherCollider = a };
-                object toB = message == "OnTriggerExit2D" ? a : new Collision2D { collider = a, otherCollider = b };
+                object toA = message == "OnTriggerExit2D" ? b : new Collision2D { collider = b };
+                object toB = message == "OnTriggerExit2D" ? a : new Collision2D { collider = a };
                 Send(a, message, toA);
                 Send(b, message, toB);
             }
@@ -278,9 +258,6 @@ namespace UnityEngine
         public static RaycastHit2D BoxCast(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = AllLayers) =>
             CastAll(origin, size / 2, direction, distance, layerMask).FirstOrDefault();
 
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = AllLayers) =>
-            CastAll(origin, Vector2.zero, direction, distance, layerMask).FirstOrDefault();
-
         /// <summary>Sweeps a box of half size <paramref name="half"/> along the ray; hits sorted by distance.</summary>
         static RaycastHit2D[] CastAll(Vector2 origin, Vector2 half, Vector2 direction, float distance, int layerMask)
         {
@@ -312,8 +289,7 @@ namespace UnityEngine
                 if (miss) continue;
                 hits.Add(new RaycastHit2D
                 {
-                    collider = c, distance = enter, fraction = distance > 0 ? enter / distance : 0,
-                    point = origin + dir * enter, normal = normal,
+                    collider = c, distance = enter, normal = normal,
                 });
             }
             return hits.OrderBy(h => h.distance).ToArray();

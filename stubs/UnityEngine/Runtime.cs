@@ -17,34 +17,28 @@ namespace UnityEngine
         static float _timeScale = 1;
         public static float timeScale { get => _timeScale; set => _timeScale = Math.Max(0, value); }
         public static float deltaTime => Engine.InFixed ? fixedDeltaTime : FrameTime * _timeScale;
-        public static float unscaledDeltaTime => FrameTime;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float time { get; internal set; }
         public static float unscaledTime { get; internal set; }
-        public static float realtimeSinceStartup => unscaledTime;
-        public static int frameCount => Engine.Frame;
     }
 
     public static class Input
     {
         static int _downFrame = -1, _upFrame = -1;
-        static bool _held;
         public static Vector3 mousePosition { get; private set; }
         public static bool GetMouseButtonDown(int button) => button == 0 && _downFrame == Engine.Frame;
         public static bool GetMouseButtonUp(int button) => button == 0 && _upFrame == Engine.Frame;
-        public static bool GetMouseButton(int button) => button == 0 && _held;
 
         /// <summary>Stand-in only: a press at that screen point, seen in the next frame.</summary>
-        public static void PressMouse(Vector3 position) { mousePosition = position; _downFrame = Engine.Frame + 1; _held = true; }
+        public static void PressMouse(Vector3 position) { mousePosition = position; _downFrame = Engine.Frame + 1; }
 
         /// <summary>Stand-in only: a release at that screen point, seen in the next frame.</summary>
-        public static void ReleaseMouse(Vector3 position) { mousePosition = position; _upFrame = Engine.Frame + 1; _held = false; }
+        public static void ReleaseMouse(Vector3 position) { mousePosition = position; _upFrame = Engine.Frame + 1; }
     }
 
     public static class Debug
     {
         public static void Log(object message) => Console.WriteLine(message);
-        public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
         public static void LogError(object message) => Console.Error.WriteLine("Error: " + message);
         public static void LogException(Exception e) => Console.Error.WriteLine("Exception: " + e);
     }
@@ -91,12 +85,8 @@ namespace UnityEngine
         internal static void Forget() => _values = null;
         static void Set(string key, object value) { Values[key] = value; Save(); }
         public static void Save() => File.WriteAllText(_path ?? Path.Combine(Application.persistentDataPath, "playerprefs.json"), JsonConvert.SerializeObject(Values));
-        public static bool HasKey(string key) => Values.ContainsKey(key);
-        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
         public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out object v) ? Convert.ToInt32(v) : defaultValue;
         public static void SetInt(string key, int value) => Set(key, value);
-        public static float GetFloat(string key, float defaultValue = 0) => Values.TryGetValue(key, out object v) ? Convert.ToSingle(v) : defaultValue;
-        public static void SetFloat(string key, float value) => Set(key, value);
         public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out object v) ? Convert.ToString(v) : defaultValue;
         public static void SetString(string key, string value) => Set(key, value);
     }
@@ -130,11 +120,9 @@ namespace UnityEngine
             ObjectCreationHandling = ObjectCreationHandling.Replace,
         };
 
-        public static string ToJson(object obj) => ToJson(obj, false);
         public static string ToJson(object obj, bool prettyPrint) =>
             JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, Settings);
         public static void FromJsonOverwrite(string json, object objectToOverwrite) => JsonConvert.PopulateObject(json, objectToOverwrite, Settings);
-        public static T FromJson<T>(string json) => JsonConvert.DeserializeObject<T>(json, Settings);
     }
 
     public static class Resources
@@ -144,9 +132,6 @@ namespace UnityEngine
         /// <summary>Stand-in only: registers an asset under its path in a Resources folder.</summary>
         public static void Register(string path, Object asset) => _assets.Add((path, asset));
         internal static void Clear() => _assets.Clear();
-
-        public static T Load<T>(string path) where T : Object =>
-            _assets.Where(a => a.path == path).Select(a => a.asset).OfType<T>().FirstOrDefault();
 
         public static T[] LoadAll<T>(string path) where T : Object =>
             _assets.Where(a => a.path == path || a.path.StartsWith(path + "/")).Select(a => a.asset).OfType<T>().ToArray();

@@ -34,7 +34,6 @@ namespace UnityEngine.SceneManagement
         /// <summary>Loads at the end of the frame.</summary>
         public static void LoadScene(int sceneBuildIndex) => Engine.PendingScene = sceneBuildIndex;
         public static void LoadScene(string sceneName) => LoadScene(IndexOf(sceneName));
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) => LoadScene(sceneBuildIndex);
 
         /// <summary>Progress climbs to 0.9 over a few frames, then waits for allowSceneActivation.</summary>
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single)
