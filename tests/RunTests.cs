@@ -25,7 +25,8 @@ public class RunTests
         Assert.Equal("10", Play.Shown("Bullet"));
         Assert.Equal(12, Map.Car.CurrentFuel);
         Assert.Equal(2, Map.Car.CurrentBoostFuel);
-        Assert.Equal(0.6f, Map.Car.GetComponentInChildren<CircleCollider2D>() is var _ ? ((PhysicsMaterial2D)typeof(CarControl).GetField("_wheelPhysics", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Map.Car)).friction : 0, 3);
+        var wheels = (PhysicsMaterial2D)typeof(CarControl).GetField("_wheelPhysics", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Map.Car);
+        Assert.Equal(0.6f, wheels.friction, 3);
 
         Map.ClearRoad();
         Camera camera = Camera.main;
