@@ -36,9 +36,9 @@ static class GameAssets
             int car = c;
             CarData data = ScriptableObject.CreateAsset<CarData>(CarNames[c], d =>
             {
-                d.carIndex = car;
+                d.carIndex = Math.Min(car, 4); // five maps: the tank unlocks with the last, as the heavy car does
                 d.carName = CarNames[car];
-                d.cantBuyDecs = "finish map " + car + " to unlock";
+                d.cantBuyDecs = "finish map " + d.carIndex + " to unlock";
                 d.price = ScriptableObject.CreateAsset<BaseCarPrice>(CarNames[car] + "Price",
                     p => p.DataArray = new[] { new CarPriceData { Price = CarPrices[car] } });
                 d.upgradePrices = PriceTable(car);

@@ -150,6 +150,7 @@ static class MapScene
             .Set("_gara", Clickable("Garage", distance, ui.BackToGara).gameObject)
             .Set("_next", Clickable("Next", distance, ui.NextMap).gameObject)
             .Set("_rate", Clickable("RateGame", distance, ui.Rate).gameObject);
+        Child(distance, "RateGame").SetActive(false);
 
         SettingPanelOnOff setting = GarageScene.Settings(canvas, false);
         Clickable("Pause", canvas, ui.OpenSettingPanel);

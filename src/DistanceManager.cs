@@ -158,7 +158,7 @@ public class DistanceManager : MonoSingleton<DistanceManager>
         _loadReplay = true;
 
         EarnMoney();
-        MonoSingleton<SoundManager>.Instance.Unpause();
+        MonoSingleton<SoundManager>.Instance.UnpauseMusic();
         MonoSingleton<Admob>.Instance.GameOver();
         MonoSingleton<MapLoading>.Instance.LoadMap(GameSettings.Instance.PlayerInfo.currentMap);
     }

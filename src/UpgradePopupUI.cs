@@ -187,6 +187,10 @@ public class UpgradePopupUI : MonoBehaviour
                 _x2Text.text = "+" + gold;
                 _x2Text.transform.parent.gameObject.SetActive(true);
             }
+            else
+            {
+                _x2Text.transform.parent.gameObject.SetActive(false);
+            }
         }
         else
         {

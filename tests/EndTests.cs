@@ -52,6 +52,7 @@ public class EndTests
         Assert.Equal((distance + 10 + 400).ToString(), Play.Shown("TotalGold"));
         Assert.Equal(900 + distance + 10, player.resouce.gold);
         Assert.Equal(0, Time.timeScale);
+        Assert.False(Garage.Visible("RateGame"));
 
         Game.Click("Garage");
         Play.Wait(4);
@@ -206,6 +207,10 @@ public class EndTests
         Play.Wait(1);
         Assert.True(car.RigidPos.x > x);
 
+        Game.Click("Pause");
+        Game.Click("PauseReplay");
+        Assert.Equal("SoundOn", GameAssets.Sound.current.name);
+        Play.Wait(5);
         Game.Click("Pause");
         Game.Click("PauseGarage");
         Play.Wait(4);

@@ -78,6 +78,10 @@ public class GarageTests
         Assert.Equal(160, Garage.Player.resouce.gold);
         Assert.Equal(2, Garage.Levels(0)[1]);
         Assert.True(Garage.Visible("MoreCashTitle"));
+        Assert.True(Garage.Visible("RewardGold"));
+        Game.Click("ClosePopup");
+        Game.Click("Gun");
+        Assert.False(Garage.Visible("RewardGold"));
 
         Garage.Player.resouce.gold = 100000;
         Garage.Player.boughtCar[0].upgraded[1] = 3;
@@ -132,6 +136,15 @@ public class GarageTests
         Assert.False(Garage.Visible("CarPrice"));
         GameSettings.LoadPlayerData(GameSettings.SavedPlayerPath);
         Assert.Equal(2, Garage.Player.boughtCar.Count);
+
+        Garage.Player.currentMap = 4;
+        Garage.Player.resouce.gold = 80000;
+        Garage.Reopen();
+        for (int i = 0; i < 5; i++) Game.Click("NextCar");
+        Play.Wait(1);
+        Assert.Equal("tank", Play.Shown("CarName"));
+        Game.Click("BuyCar");
+        Assert.Equal(new[] { 0, 1, 5 }, Garage.Player.boughtCar.Select(c => c.carIndex));
     }
 
     [Fact]
