@@ -58,9 +58,9 @@ public static class Game
                 default: Console.WriteLine("commands: wait SECONDS | click NAME | tap NAME METHOD [ARGS] | drag X1 X2 | type NAME TEXT | show | quit"); break;
             }
         }
-        catch (Exception e) when (e is IndexOutOfRangeException || e is ArgumentException || e is NullReferenceException || e is FormatException)
+        catch (Exception e) when (e is IndexOutOfRangeException || e is ArgumentException || e is NullReferenceException || e is FormatException || e is TargetInvocationException)
         {
-            Console.WriteLine($"cannot {line}: {e.Message}");
+            Console.WriteLine($"cannot {line}: {(e.InnerException ?? e).Message}");
         }
         return true;
     }
@@ -123,7 +123,7 @@ public static class Game
         if (type == typeof(bool)) return bool.Parse(text);
         if (type == typeof(string)) return text;
         if (type == typeof(GameObject)) return Find(text);
-        return Find(text).GetComponent<Component>() is var _ ? Find(text).GetComponents<Component>().First(type.IsInstanceOfType) : null;
+        return Find(text).GetComponents<Component>().FirstOrDefault(type.IsInstanceOfType) ?? throw new ArgumentException($"{text} has no {type.Name}");
     }
 
     public static void Show()

@@ -16,13 +16,14 @@ public class Admob : MonoSingleton<Admob>
     protected override void Awake()
     {
         base.Awake();
-        // A later copy is being destroyed by the base Awake and must not attach to the shared ad.
-        if (Instance != this)
-            return;
-        DontDestroyOnLoad(gameObject);
         _reward = new AdmobReward(_rewardId);
         _reward.RequestRewardVideo();
         RequestInterstitial();
+    }
+
+    void Start()
+    {
+        DontDestroyOnLoad(gameObject);
     }
 
     public bool IsRewardLoaded()

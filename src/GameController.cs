@@ -19,7 +19,6 @@ public class GameController : MonoBehaviour
     private int _zombieCount;
     private int _comboCount;
     private float _comboTimer;
-    private bool _isEnd;
 
     /// <summary>
     /// Null outside a map, which is how the garage's mission panel knows no run is going on.
@@ -205,10 +204,6 @@ public class GameController : MonoBehaviour
     /// </summary>
     public void GameOver()
     {
-        if (_isEnd)
-            return;
-        _isEnd = true;
-
         _camera.StopFollow();
         ShowMissions(MonoSingleton<DistanceManager>.Instance.ShowDistanceAfter1s);
     }
@@ -218,10 +213,6 @@ public class GameController : MonoBehaviour
     /// </summary>
     public void GameComplete()
     {
-        if (_isEnd)
-            return;
-        _isEnd = true;
-
         // The car now only drives in to the target; its own controls and stall check stop.
         _car.SpeedUp = false;
         _car.BoostUp = false;

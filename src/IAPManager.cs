@@ -19,8 +19,6 @@ public class IAPManager : MonoBehaviour, IStoreListener
 	[SerializeField]
 	private Button[] _ipaButtons;
 	#endregion
-	// Kept per manager: each garage visit initializes the store with its own manager as the
-	// listener, so purchases reach the garage that is open.
 	private IStoreController m_StoreController;
 	private IExtensionProvider m_StoreExtensionProvider;
 

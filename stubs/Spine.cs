@@ -25,7 +25,6 @@ namespace Spine
     public class TrackEntry
     {
         public Animation Animation;
-        public bool Loop;
     }
 
     public class AnimationState
@@ -38,7 +37,7 @@ namespace Spine
         public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
         {
             Animation found = System.Array.Find(_data.Animations.Items, a => a.Name == animationName) ?? new Animation(animationName, 0);
-            return Tracks[trackIndex] = new TrackEntry { Animation = found, Loop = loop };
+            return Tracks[trackIndex] = new TrackEntry { Animation = found };
         }
     }
 }

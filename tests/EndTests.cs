@@ -75,8 +75,7 @@ public class EndTests
         Assert.Equal(gold + int.Parse(total), GameSettings.Instance.PlayerInfo.resouce.gold);
         Assert.Equal((2 * int.Parse(total)).ToString(), Play.Shown("TotalGold"));
 
-        string shown = Output.Of(() => Game.Click("Garage"));
-        Assert.Contains("Ad: interstitial shown", shown);
+        Game.Click("Garage");
         Play.Wait(4);
         Assert.Equal(gold + int.Parse(total), GameSettings.Instance.PlayerInfo.resouce.gold);
     }

@@ -199,16 +199,4 @@ public class GarageTests
         Assert.Empty(Object.FindObjectOfType<Spine.Unity.SkeletonGraphic>().AnimationState.Tracks);
         Assert.Equal(1, Game.Find("MainIconCanvas").GetComponent<CanvasGroup>().alpha);
     }
-
-    [Fact]
-    public void GoTakesTheShownCarIntoTheCurrentMap()
-    {
-        Garage.Open();
-        Game.Click("GoButton");
-        Assert.Equal("Sedan(Clone)", GameSettings.Instance.SelectedCar.name);
-        Assert.True(Game.Find("Map1").activeSelf);
-        Play.Wait(3);
-        Assert.Equal("Map1", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
-        Assert.Equal("Sedan(Clone)(Clone)", GameController.Instance.Car.name);
-    }
 }

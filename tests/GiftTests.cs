@@ -124,12 +124,6 @@ public class GiftTests
         Game.Click(part);
         Assert.Equal(offer, Play.Shown("RewardGoldText"));
 
-        string during = null;
-        Admob.Instance.ShowReward(() => during = GameAssets.Music.current.name + " " + GameAssets.Sound.current.name);
-        Assert.Equal("MusicOff SoundOff", during);
-        Assert.Equal("MusicOn", GameAssets.Music.current.name);
-        Assert.Equal("SoundOn", GameAssets.Sound.current.name);
-
         Game.Click("RewardGold");
         Assert.Equal(gold + int.Parse(offer), Garage.Player.resouce.gold);
         Assert.False(Garage.Visible("RewardGold"));
@@ -151,6 +145,12 @@ public class GiftTests
         Assert.Equal(500 + 1800, Garage.Player.resouce.gold);
         Assert.Equal("2300", Play.Shown("Gold"));
         Assert.False(Garage.Active("TV"));
+
+        string during = null;
+        Admob.Instance.ShowReward(() => during = GameAssets.Music.current.name + " " + GameAssets.Sound.current.name);
+        Assert.Equal("MusicOff SoundOff", during);
+        Assert.Equal("MusicOn", GameAssets.Music.current.name);
+        Assert.Equal("SoundOn", GameAssets.Sound.current.name);
 
         Play.Restart();
         Play.Wait(8);

@@ -11,8 +11,11 @@ public class RunTests
         Garage.Player.boughtCar[0].upgraded = new[] { 1, 1, 2, 0, 2, 1, 1 };
         Garage.Reopen();
         Game.Click("GoButton");
+        Assert.Equal("Sedan(Clone)", GameSettings.Instance.SelectedCar.name);
+        Assert.True(Game.Find("Map1").activeSelf);
         while (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name != "Map1") Engine.Step();
         Play.Wait(1.5f);
+        Assert.Equal("Sedan(Clone)(Clone)", Map.Car.name);
         Assert.True(Map.Played("Count3") && Map.Played("Count2"));
         Assert.False(Map.Played("Count1"));
         Assert.False(Map.Car.enabled);

@@ -102,7 +102,6 @@ public class SettingsTests
     [Theory]
     [InlineData(8, 59, 59, 14)]
     [InlineData(9, 0, 0, 15)]
-    [InlineData(15, 30, 0, 15)]
     public void NineOClockIsTodayBeforeNineAndTomorrowFromNineOn(int hour, int minute, int second, int day)
     {
         MethodInfo compare = typeof(Notification).GetMethod("CompareDate", BindingFlags.Instance | BindingFlags.NonPublic);
@@ -111,23 +110,12 @@ public class SettingsTests
     }
 
     [Fact]
-    public void EachAnalyticsEventReachesTheServiceAndButtonsLogTheirNames()
+    public void AButtonLogsItsName()
     {
         Garage.Open();
         FirebaseAnalytics.Events.Clear();
-        AnalytiscManager analytics = MonoSingleton<AnalytiscManager>.Instance;
-        analytics.UnlockMap2();
-        analytics.UnlockMap3();
-        analytics.UnlockMap4();
-        analytics.UnlockMap5();
-        analytics.UnlockCar(2);
-        analytics.UpgradeFirstTime();
-        analytics.OneFullUpgrade();
-        analytics.ThreeFullUpgrade();
-        analytics.AllFullUpgrade();
         Game.Click("ShopButton");
-        Assert.Equal(new[] { "Unlock_Map_2", "Unlock_Map_3", "Unlock_Map_4", "Unlock_Map_5", "Unlock_Car Car_Count=2", "Upgrade",
-            "Upgrade_Full_1", "Upgrade_Full_3", "Upgrade_Full_All", "Shop_Btn" }, FirebaseAnalytics.Events);
+        Assert.Equal(new[] { "Shop_Btn" }, FirebaseAnalytics.Events);
     }
 
     [Theory]

@@ -37,7 +37,7 @@ namespace UnityEngine
     public sealed class Texture2D : Texture { public Texture2D(int width, int height) { } }
     public sealed class Sprite : Object { }
     public sealed class Font : Object { }
-    public sealed class AudioClip : Object { public float length = 1; }
+    public sealed class AudioClip : Object { }
     public sealed class Material : Object { public Texture mainTexture; }
 
     public class Renderer : Component
@@ -53,7 +53,6 @@ namespace UnityEngine
 
     public sealed class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5;
         public float aspect = 16f / 9f;
 

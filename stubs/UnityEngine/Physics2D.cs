@@ -9,7 +9,6 @@ using System.Linq;
 namespace UnityEngine
 {
     public enum RigidbodyType2D { Dynamic, Kinematic, Static }
-    public enum ForceMode2D { Force, Impulse }
 
     [Flags]
     public enum RigidbodyConstraints2D
@@ -31,17 +30,16 @@ namespace UnityEngine
         /// <summary>Linear drag: velocity falls by 1 / (1 + drag * dt) each step.</summary>
         public float drag;
         public float angularDrag = 0.05f;
-        public bool simulated = true;
         public Vector2 velocity;
         public float angularVelocity;
 
         public Vector2 position { get => transform.position; set => transform.position = new Vector3(value.x, value.y, transform.position.z); }
         public float rotation { get => transform.rotation.ZAngle; set => transform.rotation = Quaternion.Euler(0, 0, value); }
 
-        public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
+        public void AddForce(Vector2 force)
         {
             if (bodyType != RigidbodyType2D.Dynamic) return;
-            velocity += force / mass * (mode == ForceMode2D.Force ? Time.fixedDeltaTime : 1);
+            velocity += force / mass * Time.fixedDeltaTime;
         }
 
         public void MoveRotation(float angle) => rotation = angle;
@@ -50,8 +48,6 @@ namespace UnityEngine
     public abstract class Collider2D : Behaviour
     {
         public bool isTrigger;
-        public Vector2 offset;
-        public PhysicsMaterial2D sharedMaterial;
 
         public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
         internal abstract Vector2 LocalExtents { get; }
@@ -64,7 +60,7 @@ namespace UnityEngine
                 Vector2 e = new Vector2(LocalExtents.x * Math.Abs(s.x), LocalExtents.y * Math.Abs(s.y));
                 float a = transform.rotation.ZAngle * Mathf.Deg2Rad;
                 float c = Math.Abs((float)Math.Cos(a)), n = Math.Abs((float)Math.Sin(a));
-                return new Bounds(transform.TransformPoint(offset), new Vector3(c * e.x + n * e.y, n * e.x + c * e.y, 0) * 2);
+                return new Bounds(transform.position, new Vector3(c * e.x + n * e.y, n * e.x + c * e.y, 0) * 2);
             }
         }
 
@@ -98,7 +94,6 @@ namespace UnityEngine
     public abstract class AnchoredJoint2D : Joint2D
     {
         public Vector2 anchor;
-        public Vector2 connectedAnchor;
     }
 
     public sealed class WheelJoint2D : AnchoredJoint2D
@@ -142,7 +137,7 @@ namespace UnityEngine
             List<WheelJoint2D> joints = LiveComponents<WheelJoint2D>().Where(j => j.enabled).ToList();
             foreach (Rigidbody2D rb in LiveComponents<Rigidbody2D>())
             {
-                if (!rb.simulated || rb.bodyType == RigidbodyType2D.Static) continue;
+                if (rb.bodyType == RigidbodyType2D.Static) continue;
                 if (rb.bodyType == RigidbodyType2D.Dynamic)
                 {
                     foreach (WheelJoint2D j in joints)
@@ -176,7 +171,7 @@ namespace UnityEngine
             Contacts();
         }
 
-        static bool Moves(Rigidbody2D rb) => rb != null && rb.bodyType != RigidbodyType2D.Static && rb.simulated;
+        static bool Moves(Rigidbody2D rb) => rb != null && rb.bodyType != RigidbodyType2D.Static;
 
         static void Contacts()
         {
@@ -218,12 +213,9 @@ namespace UnityEngine
             }
             foreach (var (a, b) in left)
             {
-                if (a.destroyed || b.destroyed) continue;
-                string message = a.isTrigger || b.isTrigger ? "OnTriggerExit2D" : "OnCollisionExit2D";
-                object toA = message == "OnTriggerExit2D" ? b : new Collision2D { collider = b };
-                object toB = message == "OnTriggerExit2D" ? a : new Collision2D { collider = a };
-                Send(a, message, toA);
-                Send(b, message, toB);
+                if (a.destroyed || b.destroyed || !a.isTrigger && !b.isTrigger) continue;
+                Send(a, "OnTriggerExit2D", b);
+                Send(b, "OnTriggerExit2D", a);
             }
         }
 
