@@ -289,7 +289,8 @@ public class CarControl : MonoBehaviour
 
     private void OnDisable()
     {
-        _boostEffect.StopBoost();
+        if (_boostEffect != null)
+            _boostEffect.StopBoost();
         _audioBoost.Stop();
         _audioEngine.Stop();
     }
@@ -349,6 +350,8 @@ public class CarControl : MonoBehaviour
         if (_amazingWaitTime > 0)
         {
             _amazingWaitTime -= Time.deltaTime;
+            _zombieComboTime = 0;
+            _zombieCombo = 0;
             return;
         }
 
@@ -444,14 +447,14 @@ public class CarControl : MonoBehaviour
                 _currentBoostFuel -= Time.fixedDeltaTime;
                 if (!_isGrounded)
                 {
-                    Vector2 velo = _bodyRigid.position;
-                    Quaternion direction = Quaternion.LookRotation(velo + (_isFacingRight ? Vector2.right : -Vector2.right), Vector3.up);
-                    _bodyRigid.MoveRotation(Quaternion.Lerp(_bodyRigid.transform.rotation, direction, _dirSpeed * Time.fixedDeltaTime).z);
+                    Vector2 velo = _bodyRigid.velocity;
+                    float direction = Vector2.SignedAngle(Vector2.right, velo + (_isFacingRight ? Vector2.right : -Vector2.right));
+                    _bodyRigid.MoveRotation(Mathf.LerpAngle(_bodyRigid.rotation, direction, _dirSpeed * Time.fixedDeltaTime));
                 }
                 else
                 {
                     _direction = Quaternion.AngleAxis( (_isFacingRight ? 90 : -90 ), Vector3.back) * _groundDirection;
-                    _bodyRigid.MoveRotation(Mathf.Lerp(_bodyRigid.rotation, -Vector3.Angle(Vector3.right, _direction), _dirSpeed * Time.fixedDeltaTime));
+                    _bodyRigid.MoveRotation(Mathf.Lerp(_bodyRigid.rotation, Vector2.SignedAngle(Vector2.right, _direction), _dirSpeed * Time.fixedDeltaTime));
                 }
 
                 // The force cap is compared with squared speed: with a MaxBoost of 120, force

@@ -69,6 +69,13 @@ public class DropPartControl : MonoBehaviour
                         Drop(car);
                     }
                 }
+                else
+                {
+                    // Without a gun the boost step is tried, if there is a boost part to drop.
+                    _currentDrop++;
+                    if (_boostDrop != null && _boostDrop.isActiveAndEnabled)
+                        Drop(car);
+                }
                 break;
             case 4://boost
                 if (_boostDrop != null && _boostDrop.isActiveAndEnabled)

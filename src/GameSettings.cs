@@ -72,8 +72,14 @@ public class GameSettings : ScriptableObject
         {
             BinaryFormatter bf = new BinaryFormatter();
             FileStream file = File.Open(path, FileMode.Open, FileAccess.Read);
-            _instance.PlayerInfo = (PlayerData)bf.Deserialize(file);
-            file.Close();
+            try
+            {
+                _instance.PlayerInfo = (PlayerData)bf.Deserialize(file);
+            }
+            finally
+            {
+                file.Close();
+            }
         }
     }
     

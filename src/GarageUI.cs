@@ -131,12 +131,9 @@ public class GarageUI : MonoBehaviour
     {
         for (int i = 0; i < _panelAnim.Length; i++)
         {
-            if (ignoreTop)
+            if (!ignoreTop || i != 0)
             {
-                if (i != 0)
-                {
-                    _panelAnim[i].SetBool("Hide", !active);
-                }
+                _panelAnim[i].SetBool("Hide", !active);
             }
         }
 

@@ -144,7 +144,6 @@ public class MapLoading : MonoSingleton<MapLoading>
             yield return null;
         }
 
-        _loaded = false;
         _mapSlider.fillAmount = 1;
 
         // Keeps the full bar visible for at least one second in total; a 0.3 s load waits another
@@ -155,5 +154,6 @@ public class MapLoading : MonoSingleton<MapLoading>
         }
 
         _async.allowSceneActivation = true;
+        _loaded = false;
     }
 }

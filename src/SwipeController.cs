@@ -23,6 +23,11 @@ public class SwipeController : MonoBehaviour
         StartCoroutine(SwipeRoutine());
     }
 
+    void OnDisable()
+    {
+        StopAllCoroutines();
+    }
+
     IEnumerator SwipeRoutine()
     {
         while (true)

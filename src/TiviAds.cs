@@ -35,8 +35,8 @@ public class TiviAds : MonoBehaviour
 
     private void EarnFirstDayLogin()
     {
-        // Sets the stored day one day ahead of now, so the date check above blocks further claims.
-        GameSettings.Instance.PlayerInfo.currentDay = DateTime.Now.AddDays(1);
+        // Sets the stored day to today, so the date check above blocks further claims until tomorrow.
+        GameSettings.Instance.PlayerInfo.currentDay = DateTime.Now;
 
         // Gold scales with the current map, for example map 2 adds 1800. Any map outside 0 to 4
         // adds nothing, but the data is still saved.

@@ -78,9 +78,10 @@ public class UpgradePartUI : MonoBehaviour
             }
         }
 
-        // Each Init adds another listener, so after repeated Init calls one click fires onClick
-        // that many times.
-        _upgrade.onClick.AddListener(() => OnClick());
+        // Init runs again on each refresh of the row, so the listener it added before is taken off
+        // first: one click fires onClick once.
+        _upgrade.onClick.RemoveListener(OnClick);
+        _upgrade.onClick.AddListener(OnClick);
     }
 
     public void RefreshPrices()

@@ -62,6 +62,11 @@ public class GarageTests
         Game.Click("ClosePopup");
         Assert.Equal("$420", Play.Shown("WheelsPrice"));
         Assert.Equal("WheelsPips: ##-", Game.Line(Game.Find("WheelsPips")));
+        int opened = 0;
+        Game.Find("Wheels").GetComponent<UpgradePartUI>().onClick += () => opened++;
+        Game.Click("Wheels");
+        Assert.Equal(1, opened);
+        Game.Click("ClosePopup");
         Game.Click("Gun");
         Game.Click("Buy");
         Assert.True(car.GetComponentsInChildren<GunEffect>(true)[0].gameObject.activeSelf);

@@ -156,6 +156,11 @@ public class GiftTests
         Play.Wait(8);
         Assert.Equal(2300, Garage.Player.resouce.gold);
         Assert.False(Garage.Active("TV"));
+
+        // The next day: the stored day one day back.
+        Garage.Player.currentDay = Garage.Player.currentDay.AddDays(-1);
+        Garage.Reopen();
+        Assert.True(Garage.Visible("TV"));
     }
 
     [Fact]

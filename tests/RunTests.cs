@@ -94,6 +94,18 @@ public class RunTests
     }
 
     [Fact]
+    public void BoostInTheAirTurnsTheCarTowardsItsFlight()
+    {
+        Map.Start();
+        Map.ClearRoad();
+        Map.Body.position += new Vector2(0, 10);
+        Map.Body.velocity = new Vector2(10, 10);
+        GameController.Instance.Boost(true);
+        Play.Wait(0.5f);
+        Assert.InRange(Map.Body.rotation, 15, 42);
+    }
+
+    [Fact]
     public void ACarWithoutBoostHasNone()
     {
         CarControl car = Map.Start(p => p.boughtCar[0].upgraded[5] = 0);
@@ -154,7 +166,7 @@ public class RunTests
         CarControl car = Map.Start(p => p.currentMap = 4);
         Map.ClearRoad();
         GameController.Instance.Gas(true);
-        Play.Wait(3);
+        Play.Wait(5);
         MapScene.Zombies(car.RigidPos.x + 12, zombies);
         GameController.Instance.Boost(true);
         Play.Wait(1.5f);

@@ -12,6 +12,7 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> _listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) => _listeners.Add(call);
+        public void RemoveListener(UnityAction call) => _listeners.Remove(call);
         public void Invoke() { foreach (UnityAction a in _listeners.ToArray()) a(); }
     }
 }

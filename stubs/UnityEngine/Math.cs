@@ -17,6 +17,9 @@ namespace UnityEngine
         public Vector2 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
         public void Set(float newX, float newY) { x = newX; y = newY; }
         public static float Dot(Vector2 a, Vector2 b) => a.x * b.x + a.y * b.y;
+        /// <summary>Degrees from <paramref name="from"/> to <paramref name="to"/>, counterclockwise positive.</summary>
+        public static float SignedAngle(Vector2 from, Vector2 to) =>
+            (float)(Math.Atan2(from.x * to.y - from.y * to.x, Dot(from, to)) * 180 / Math.PI);
         public static Vector2 MoveTowards(Vector2 current, Vector2 target, float maxDistanceDelta)
         {
             Vector2 d = target - current;
@@ -185,6 +188,12 @@ namespace UnityEngine
         public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
         public static float Clamp01(float v) => Clamp(v, 0, 1);
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
+        /// <summary>Lerp from a along the shorter way round to the angle b, in degrees.</summary>
+        public static float LerpAngle(float a, float b, float t)
+        {
+            float d = Repeat(b - a, 360);
+            return a + (d > 180 ? d - 360 : d) * Clamp01(t);
+        }
         public static float InverseLerp(float a, float b, float v) => a != b ? Clamp01((v - a) / (b - a)) : 0;
         public static float Repeat(float t, float length) => Clamp(t - (float)Math.Floor(t / length) * length, 0, length);
     }
