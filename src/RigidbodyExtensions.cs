@@ -18,7 +18,7 @@ public static class RigidbodyExtensions
         body.AddForce(baseForce);
         
         float upliftWearoff = 1 - upliftModifier / explosionRadius;
-        Vector3 upliftForce = Vector2.up * explosionForce * upliftWearoff;
+        Vector3 upliftForce = Vector2.up * (wearoff <= 0f ? 0f : explosionForce) * upliftWearoff;
         body.AddForce(upliftForce);
     }
 }
