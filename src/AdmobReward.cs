@@ -80,8 +80,6 @@ public class AdmobReward
 
     public void HandleRewardBasedVideoRewarded(object sender, Reward args)
     {
-        string type = args.Type;
-        double amount = args.Amount;
         // The callback is cleared after it runs, so one ad view pays out only once.
         if (_onReward != null)
         {

@@ -19,8 +19,6 @@ namespace GoogleMobileAds.Api
 
     public class Reward : EventArgs
     {
-        public string Type = "coins";
-        public double Amount = 1;
     }
 
     public static class MobileAds
