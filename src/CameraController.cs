@@ -11,15 +11,15 @@ public class CameraController : MonoBehaviour
     [SerializeField]
     private Transform _target;
 
-    private float startX;
-    private float endX = 52;
+    private float _camStartX;
+    private float _camEndX = 52;
 
     private float CurrentTargetPos { get { return Mathf.InverseLerp(_startX, _endX, _target.position.x); } }
-    private float CurrentCamPos { get { return Mathf.InverseLerp(startX, endX, _camPos.position.x); } }
+    private float CurrentCamPos { get { return Mathf.InverseLerp(_camStartX, _camEndX, _camPos.position.x); } }
 
     private void Update()
     {
-        float x = Mathf.Lerp(startX, endX, CurrentTargetPos);
+        float x = Mathf.Lerp(_camStartX, _camEndX, CurrentTargetPos);
         Vector3 newPos = _camPos.position;
         newPos.x = x;
         _camPos.position = newPos;

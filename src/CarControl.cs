@@ -308,8 +308,8 @@ public class CarControl : MonoBehaviour
         if (_bulletCount > 0)
         {
             // The car's right axis in the parent's space, used as the firing direction.
-            Vector2 _centerRigidPosition = _centerRigid.transform.parent.InverseTransformDirection(_centerRigid.transform.right).normalized;
-            RaycastHit2D hit = Physics2D.BoxCast(_centerRigid.position, new Vector2(3, 1), 0, _centerRigidPosition, 15, _whatIsEnemy);
+            Vector2 fireDirection = _centerRigid.transform.parent.InverseTransformDirection(_centerRigid.transform.right).normalized;
+            RaycastHit2D hit = Physics2D.BoxCast(_centerRigid.position, new Vector2(3, 1), 0, fireDirection, 15, _whatIsEnemy);
             if (hit.collider)
             {
                 _bulletCount--;
@@ -417,10 +417,10 @@ public class CarControl : MonoBehaviour
         }
     }
 
-    void UpdateAudioEngine(AudioSource _audio)
+    void UpdateAudioEngine(AudioSource audio)
     {
         // Pitch rises from 1 at rest to 3.5 at a speed of 120 or more.
-        _audio.pitch = 1 + Mathf.Clamp(CurrentSpeed, 0, 120) / 48;
+        audio.pitch = 1 + Mathf.Clamp(CurrentSpeed, 0, 120) / 48;
     }
 
     /// <summary>

@@ -110,9 +110,9 @@ public class DailyGiftManager : MonoBehaviour
                 // as claimed.
                 if (!IsBoughtCar(reward.carIndex))
                 {
-                    GameSettings.CarUpgrade a = new GameSettings.CarUpgrade();
-                    a.carIndex = reward.carIndex;
-                    player.boughtCar.Add(a);
+                    GameSettings.CarUpgrade car = new GameSettings.CarUpgrade();
+                    car.carIndex = reward.carIndex;
+                    player.boughtCar.Add(car);
 
                     // The new car is the last entry in boughtCar, so Count - 1 is its slot.
                     _ui.Unlock(reward.carIndex, player.boughtCar.Count - 1);

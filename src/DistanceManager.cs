@@ -99,8 +99,8 @@ public class DistanceManager : MonoSingleton<DistanceManager>
         // Pauses the game; the reward screen runs with timeScale at 0.
         Time.timeScale = 0;
         EarnMoney();
-        float _distance = Mathf.InverseLerp(startX, endX, car.RigidPos.x);
-        _ui.Display(_distance, _currentDistGold, _zombieEarn, _double.startTime > System.DateTime.Now, nextMap);
+        float distance = Mathf.InverseLerp(startX, endX, car.RigidPos.x);
+        _ui.Display(distance, _currentDistGold, _zombieEarn, _double.startTime > System.DateTime.Now, nextMap);
     }
 
 	public void CrossValue(int value)

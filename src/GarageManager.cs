@@ -255,9 +255,9 @@ public class GarageManager : MonoBehaviour
 
         GameSettings.Instance.PlayerInfo.resouce.gold -= _allCar[carIndex].price.DataArray[0].Price;
 
-        GameSettings.CarUpgrade a = new GameSettings.CarUpgrade();
-        a.carIndex = carIndex;
-        GameSettings.Instance.PlayerInfo.boughtCar.Add(a);
+        GameSettings.CarUpgrade car = new GameSettings.CarUpgrade();
+        car.carIndex = carIndex;
+        GameSettings.Instance.PlayerInfo.boughtCar.Add(car);
         GameSettings.Instance.SavePlayerData(GameSettings.SavedPlayerPath);
 
         _ui.UpdateGold();

@@ -324,21 +324,21 @@ public class GarageUI : MonoBehaviour
         int index = Mathf.Clamp(partIndex, 0, data[carIndex].upgrade[upgradeIndex].parts.Length - 1);
         Sprite[] allIcon = _allCar[carIndex].upgrade[upgradeIndex].parts.Select(x => x.icon).ToArray();
 
-        UpgradePopupParameter p = new UpgradePopupParameter();
-        p.partName = data[carIndex].upgrade[upgradeIndex].type.ToString().ToUpper();
-        p.carName = data[carIndex].carName.ToLower();
-        p.desc = data[carIndex].upgrade[upgradeIndex].parts[index].desc.ToLower();
-        p.installed = partIndex == 0 ? false : true;
-        p.icon = data[carIndex].upgrade[upgradeIndex].parts[index].icon;
-        p.allIcon = allIcon;
-        p.current = partIndex;
-        p.max = data[carIndex].upgrade[upgradeIndex].parts.Length;
-        p.price = _manager.GetPartPrice(carIndex, upgradeIndex, index);
-        p.onBuy = delegate
+        UpgradePopupParameter param = new UpgradePopupParameter();
+        param.partName = data[carIndex].upgrade[upgradeIndex].type.ToString().ToUpper();
+        param.carName = data[carIndex].carName.ToLower();
+        param.desc = data[carIndex].upgrade[upgradeIndex].parts[index].desc.ToLower();
+        param.installed = partIndex == 0 ? false : true;
+        param.icon = data[carIndex].upgrade[upgradeIndex].parts[index].icon;
+        param.allIcon = allIcon;
+        param.current = partIndex;
+        param.max = data[carIndex].upgrade[upgradeIndex].parts.Length;
+        param.price = _manager.GetPartPrice(carIndex, upgradeIndex, index);
+        param.onBuy = delegate
         {
             _manager.OnUpgrade(carIndex, upgradeIndex, partIndex);
         };
-        _upgradePopup.Display(p);
+        _upgradePopup.Display(param);
     }
 
     public void RefreshUpgrade(CarData[] data, int carIndex, int upgradeIndex, int partIndex)
@@ -396,12 +396,12 @@ public class GarageUI : MonoBehaviour
     void RefreshUpgradeCar(int carIndex, int boughtIndex)
     {
         UpgradeData[] upgrade = _allCar[carIndex].upgrade;
-        int[] upgrade2 = GameSettings.Instance.PlayerInfo.boughtCar[boughtIndex].upgraded;
+        int[] upgraded = GameSettings.Instance.PlayerInfo.boughtCar[boughtIndex].upgraded;
 
         for (int i = 0; i < _upgradeList[carIndex].Length; i++)
         {
             int upgradeIndex = i;
-            int partIndex = upgrade2[upgradeIndex];
+            int partIndex = upgraded[upgradeIndex];
             UpgradeData partUpgrade = upgrade[upgradeIndex];
             int current = Mathf.Clamp(partIndex, 0, partUpgrade.parts.Length - 1);
             PartData part = partUpgrade.parts[current];
@@ -441,16 +441,16 @@ public class GarageUI : MonoBehaviour
 
     public void Play()
     {
-        Transform curren = _cars[_currentCar].GetChild(3);
-        var bodies = curren.GetComponentsInChildren<Rigidbody2D>();
+        Transform car = _cars[_currentCar].GetChild(3);
+        var bodies = car.GetComponentsInChildren<Rigidbody2D>();
         for (int i = 0; i < bodies.Length; i++)
         {
             bodies[i].bodyType = RigidbodyType2D.Static;
         }
-        curren.gameObject.SetActive(false);
-        curren.parent = null;
-        DontDestroyOnLoad(curren.gameObject);
-        GameSettings.Instance.SelectedCar = curren.gameObject;
+        car.gameObject.SetActive(false);
+        car.parent = null;
+        DontDestroyOnLoad(car.gameObject);
+        GameSettings.Instance.SelectedCar = car.gameObject;
         _manager.GoToGame();
     }
 

@@ -11,52 +11,52 @@ public static class TransformExtension
         // Closing clamps the panel back to x >= 0, y <= 0 and at most unit scale.
         if (!active)
         {
-            Vector2 transl = panel.localPosition;
-            Vector2 trans = panel.localScale;
+            Vector2 position = panel.localPosition;
+            Vector2 scale = panel.localScale;
 
-            if (transl.x < 0)
+            if (position.x < 0)
             {
-                transl.x = 0;
+                position.x = 0;
             }
 
-            if (transl.y > 0)
+            if (position.y > 0)
             {
-                transl.y = 0;
+                position.y = 0;
             }
 
             // Only x is checked, but both axes are reset to 1.
-            if (trans.x > 1)
+            if (scale.x > 1)
             {
-                trans.Set(1, 1);
+                scale.Set(1, 1);
             }
 
-            panel.localPosition = transl;
-            panel.localScale = trans;
+            panel.localPosition = position;
+            panel.localScale = scale;
         }
         else
         {
             // Opening shifts the panel to at most x = -40, at least y = 35, and scales it to at
             // least 1.35.
-            Vector2 transl = panel.localPosition;
-            Vector2 trans = panel.localScale;
+            Vector2 position = panel.localPosition;
+            Vector2 scale = panel.localScale;
 
-            if (transl.x > -40)
+            if (position.x > -40)
             {
-                transl.x = -40;
+                position.x = -40;
             }
 
-            if (transl.y < 35)
+            if (position.y < 35)
             {
-                transl.y = 35;
+                position.y = 35;
             }
 
-            if (trans.x < 1.35f)
+            if (scale.x < 1.35f)
             {
-                trans.Set(1.35f, 1.35f);
+                scale.Set(1.35f, 1.35f);
             }
 
-            panel.localPosition = transl;
-            panel.localScale = trans;
+            panel.localPosition = position;
+            panel.localScale = scale;
         }
     }
 }
