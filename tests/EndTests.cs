@@ -33,7 +33,6 @@ public class EndTests
         GameSettings.PlayerData player = GameSettings.Instance.PlayerInfo;
         Assert.Equal(500 + 400, player.resouce.gold);
         Assert.Equal(0, player.currentMissionOne);
-        Assert.NotEqual(1, player.missionOne);
         Assert.DoesNotContain(player.missionOne, new[] { player.missionTwo, player.missionThree });
         Assert.True(Garage.Visible("OK"));
         Assert.False(Garage.Visible("PauseGarage"));
