@@ -434,7 +434,7 @@ public class CarControl : MonoBehaviour
     bool IsFacingRight()
     {
         float angle = GetRepeatAngle();
-        return (angle <= 90 && angle >= -90) ? true : false;
+        return angle <= 90 && angle >= -90;
     }
 
     private void FixedUpdate()
@@ -611,7 +611,7 @@ public class CarControl : MonoBehaviour
         if (bb != null)
         {
             _currentBoostFuel += bb.boostEarn;
-            _ui.boostGauge.CurrentValue = Mathf.InverseLerp(0, MaxBoost, CurrentBoostFuel); ;
+            _ui.boostGauge.CurrentValue = Mathf.InverseLerp(0, MaxBoost, CurrentBoostFuel);
             bb.Destroy();
             return;
         }

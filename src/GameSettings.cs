@@ -170,9 +170,7 @@ public class GameSettings : ScriptableObject
 
             this.resouce = new Resouce();
             
-            var tempBoughtCar = new List<CarUpgrade>(1);
-            tempBoughtCar.Add(new CarUpgrade());
-            this.boughtCar = tempBoughtCar;
+            this.boughtCar = new List<CarUpgrade>(1) { new CarUpgrade() };
         }
     }
 

@@ -126,8 +126,8 @@ public class GarageCarPanel : MonoBehaviour
 
         float elapsedTime = 0;
         Vector3 startPos = _carParent.localPosition;
-        // The loop runs for a fixed 0.5 s regardless of maxTime. A t above 1 is clamped by Slerp.
-        while (elapsedTime < 0.5f)
+        // A t above 1 is clamped by Slerp.
+        while (elapsedTime < maxTime)
         {
             elapsedTime += Time.deltaTime;
             _carParent.localPosition = Vector3.Slerp(startPos, position, (elapsedTime / maxTime));

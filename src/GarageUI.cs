@@ -260,7 +260,7 @@ public class GarageUI : MonoBehaviour
 
         if (car != null)
         {
-            RefreshCarProperty(_cars[carIndex].GetComponentInChildren<CarProperty>(), upgradeIndex, partIndex, 0f);
+            RefreshCarProperty(car, upgradeIndex, partIndex, 0f);
         }
     }
 
@@ -328,7 +328,7 @@ public class GarageUI : MonoBehaviour
         param.partName = data[carIndex].upgrade[upgradeIndex].type.ToString().ToUpper();
         param.carName = data[carIndex].carName.ToLower();
         param.desc = data[carIndex].upgrade[upgradeIndex].parts[index].desc.ToLower();
-        param.installed = partIndex == 0 ? false : true;
+        param.installed = partIndex != 0;
         param.icon = data[carIndex].upgrade[upgradeIndex].parts[index].icon;
         param.allIcon = allIcon;
         param.current = partIndex;
@@ -411,7 +411,7 @@ public class GarageUI : MonoBehaviour
             param.partName = partUpgrade.type.ToString().ToUpper();
             param.carName = _allCar[carIndex].carName.ToLower();
             param.desc = part.desc.ToLower();
-            param.installed = partIndex == 0 ? false : true;
+            param.installed = partIndex != 0;
             param.icon = part.icon;
             param.allIcon = allIcon;
             param.current = partIndex;

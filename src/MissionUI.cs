@@ -371,7 +371,7 @@ public class MissionUI : MonoBehaviour
         // during payout.
         _isGameOver = true;
 
-        base.gameObject.SetActive(true);
+        gameObject.SetActive(true);
 
         GameSettings.PlayerData player = GameSettings.Instance.PlayerInfo;
 
@@ -426,7 +426,7 @@ public class MissionUI : MonoBehaviour
 
 	public void SetActive(bool active)
 	{
-		base.gameObject.SetActive(active);
+		gameObject.SetActive(active);
 		// The close callback runs once and is then cleared, so a later close will not call it
 		// again.
 		if (!active && OnPanelClose != null)
